@@ -1,0 +1,37 @@
+using System;
+using System.Threading.Tasks;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace CompetitionmanagerMobile
+{
+    public partial class PopupInfoSwipeTeams : PopupInfo
+    {
+        public PopupInfoSwipeTeams() : base(CompetitionmanagerMobile.Resources.AppResources.UserInfoSwipeTeams, "InfoSwipeTeams")
+        {
+            Device.StartTimer(TimeSpan.FromMilliseconds(500), () =>
+            {
+                InitializeComponent();
+                AnimateSwpieView();
+                return false;
+            });
+            Device.StartTimer(TimeSpan.FromSeconds(4), () =>
+            {
+                if (finished is false)
+                {
+                    AnimateSwpieView();
+                    return true;
+                }
+
+                return false;
+            });
+        }
+
+        public async void AnimateSwpieView()
+        {
+            SV.Open(OpenSwipeItem.RightItems);
+            await Task.Delay(2000);
+            SV.Close();
+        }
+    }
+}

@@ -1,0 +1,37 @@
+using System;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace CompetitionmanagerMobile
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class PopupInfoSwipeTournament : PopupInfo
+    {
+        public PopupInfoSwipeTournament() : base(CompetitionmanagerMobile.Resources.AppResources.UserInfoSwipeTournaments, "InfoSwipeTounrnaments")
+        {
+            Device.StartTimer(new TimeSpan(0, 0, 0, 0, 500), () => {
+                InitializeComponent();
+
+                AnimateSwpieView();
+
+                return false;
+            });
+
+            Device.StartTimer(new TimeSpan(0, 0, 4), () => {
+                if (!finished)
+                {
+                    AnimateSwpieView();
+                    return true;
+                }
+                return false;
+            });
+        }
+
+        public async void AnimateSwpieView()
+        {
+            SV.Open(OpenSwipeItem.RightItems);
+            await System.Threading.Tasks.Task.Delay(2000);
+            SV.Close();
+        }
+    }
+}
