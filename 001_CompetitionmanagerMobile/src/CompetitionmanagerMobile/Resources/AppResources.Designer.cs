@@ -543,6 +543,12 @@ namespace CompetitionmanagerMobile.Resources {
             }
         }
         
+        internal static string NetworkNotFoundMsg {
+            get {
+                return ResourceManager.GetString("NetworkNotFoundMsg", resourceCulture);
+            }
+        }
+        
         internal static string Niederlage_Text {
             get {
                 return ResourceManager.GetString("Niederlage.Text", resourceCulture);
@@ -855,6 +861,12 @@ namespace CompetitionmanagerMobile.Resources {
             }
         }
         
+        internal static string Teamdeleted {
+            get {
+                return ResourceManager.GetString("Teamdeleted", resourceCulture);
+            }
+        }
+        
         internal static string TeamsCount {
             get {
                 return ResourceManager.GetString("TeamsCount", resourceCulture);
@@ -921,9 +933,21 @@ namespace CompetitionmanagerMobile.Resources {
             }
         }
         
+        internal static string Tournament_Loading_Download {
+            get {
+                return ResourceManager.GetString("Tournament_Loading_Download", resourceCulture);
+            }
+        }
+        
         internal static string TournamentName_PlaceholderText {
             get {
                 return ResourceManager.GetString("TournamentName.PlaceholderText", resourceCulture);
+            }
+        }
+        
+        internal static string TTeamgroup {
+            get {
+                return ResourceManager.GetString("TTeamgroup", resourceCulture);
             }
         }
         
