@@ -66,7 +66,7 @@ namespace Xamarin.Forms
 
         public bool SendBackButtonPressed() => OnBackButtonPressed();
 
-        internal virtual void SendAppearing()
+        public virtual void SendAppearing()
         {
             if (IsAppeared)
             {
@@ -78,7 +78,7 @@ namespace Xamarin.Forms
             PageEvents.RaiseAppearing(this);
         }
 
-        internal virtual void SendDisappearing()
+        public virtual void SendDisappearing()
         {
             if (!IsAppeared)
             {
@@ -263,13 +263,13 @@ namespace Xamarin.Forms
 
         public Task<Page> PopAsync() => NavigationProxy.PopAsync();
 
-        internal override void SendAppearing()
+        public override void SendAppearing()
         {
             base.SendAppearing();
             CurrentPage?.SendAppearing();
         }
 
-        internal override void SendDisappearing()
+        public override void SendDisappearing()
         {
             CurrentPage?.SendDisappearing();
             base.SendDisappearing();
