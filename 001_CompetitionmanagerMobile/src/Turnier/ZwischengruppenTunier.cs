@@ -282,7 +282,7 @@ namespace CompetitionmanagerMobile
             Gruppe Help = new Gruppe();
             Help.Teams = Teams;
             KOSpiele.ForEach(x => Help.Spiele.Add(x));
-            foreach (Gruppe gru in Gruppen)
+            foreach (Gruppe gru in Gruppen.Concat(Zwischengruppen))
             {
                 gru.Spiele.ForEach(x => Help.Spiele.Add(x));
             }

@@ -1,0 +1,106 @@
+using System.Collections.ObjectModel;
+using System.Linq;
+using CompetitionmanagerMobile;
+using Xunit;
+using static CompetitionmanagerMobile.Tests.Model.Hilfe;
+
+namespace CompetitionmanagerMobile.Tests.Model
+{
+    public class GruppenphasenTests
+    {
+        private static ObservableCollection<Gruppe> ZweiGruppen()
+        {
+            return new ObservableCollection<Gruppe>()
+            {
+                new Gruppe() { GruppenID = 1, Teams = Teams("A1", "A2", "A3") },
+                new Gruppe() { GruppenID = 2, Teams = Teams("B1", "B2", "B3") },
+            };
+        }
+
+        // Platz 1 gewinnt alles, Platz 2 schlägt Platz 3; ReloadGames nach jedem Spiel wie die Seite.
+        private static void GruppeSpielen(Gruppe g, System.Func<Spiel, object> reload)
+        {
+            string x = g.Teams[0].Teamname.Substring(0, 1);
+            reload(Ergebnis(g.Spiele, x + "1", 2, x + "2", 0));
+            reload(Ergebnis(g.Spiele, x + "1", 3, x + "3", 0));
+            reload(Ergebnis(g.Spiele, x + "2", 1, x + "3", 0));
+        }
+
+        [Fact]
+        public void GruppenKO_KomplettGespielteGruppe_SchicktIhreErstenInDieKORunde()
+        {
+            GruppenKOTunier t = new GruppenKOTunier() { Gruppen = ZweiGruppen(), TeamsWeiterkommen = 2 };
+            t.CreateGames();
+            Assert.Equal(new[] { "{R2Finale} 1", "{R2Finale} 2", "{Finale}" }, t.KOSpiele.Select(x => x.Bezeichnung));
+            Assert.Equal("1. {Group} A", t.Finale2[0].NameHeim);
+            Assert.Equal("2. {Group} B", t.Finale2[0].NameGast);
+
+            Gruppe a = t.Gruppen[0];
+            Ergebnis(a.Spiele, "A1", 2, "A2", 0);
+            Assert.Null(t.ReloadGames(a.Spiele.First(x => x.Ausgang != SpielAusgang.NichtGespielt), true));
+            Assert.Null(t.Finale2[0].TeamHeim);
+
+            GruppeSpielen(a, s => t.ReloadGames(s, true));
+            Assert.Equal("A1", t.Finale2[0].NameHeim);
+            Assert.Equal("A2", t.Finale2[1].NameGast);
+            Assert.Null(t.Finale2[1].TeamHeim);
+
+            GruppeSpielen(t.Gruppen[1], s => t.ReloadGames(s, true));
+            Assert.Equal("A1 B2 B1 A2", string.Join(" ", t.Finale2.SelectMany(x => new[] { x.NameHeim, x.NameGast })));
+        }
+
+        [Fact]
+        public void Entscheidungsgruppe_KomplettGespielteGruppe_TraegtIhreErstenEin()
+        {
+            EntscheidungsgruppeTunier t = new EntscheidungsgruppeTunier() { Gruppen = ZweiGruppen(), TeamsWeiterkommen = 2 };
+            t.CreateGames();
+            Assert.Equal("{Entscheidungsgruppe}", t.Entscheidungsgruppe.Gruppenname);
+            Assert.Equal(new[] { "1. {Group} A", "1. {Group} B", "2. {Group} A", "2. {Group} B" }, t.Entscheidungsgruppe.Teams.Select(x => x.Teamname));
+            Assert.Equal(4, t.Entscheidungsgruppe.Spiele.Count);
+
+            GruppeSpielen(t.Gruppen[0], s => t.ReloadGames(s, true));
+            Assert.Equal(new[] { "A1", "1. {Group} B", "A2", "2. {Group} B" }, t.Entscheidungsgruppe.Teams.Select(x => x.Teamname));
+            Assert.All(t.Entscheidungsgruppe.Spiele, x => Assert.Contains(x.NameHeim + x.NameGast, new[] { "A1" + "1. {Group} B", "A1" + "2. {Group} B", "1. {Group} B" + "A2", "2. {Group} B" + "A2", "A2" + "1. {Group} B", "A2" + "2. {Group} B", "1. {Group} B" + "A1", "2. {Group} B" + "A1" }));
+
+            GruppeSpielen(t.Gruppen[1], s => t.ReloadGames(s, true));
+            t.Entscheidungsgruppe.Spiele.ForEach(x => Beenden(x, x.NameHeim.EndsWith("1") ? 1 : 0, x.NameGast.EndsWith("1") ? 1 : 0));
+            t.AlleTeamsPlatzieren();
+            Assert.Equal(-999, t.Teams.Single(x => x.Teamname == "A1").Runde);
+            Assert.Equal(6, t.Teams.Single(x => x.Teamname == "A3").Runde);
+
+            // Ein zurückgenommenes Gruppenspiel nimmt die Teams der Gruppe wieder heraus.
+            Spiel s1 = t.Gruppen[0].Spiele[0];
+            s1.SpielUnbeendet();
+            t.ReloadGames(s1, false);
+            Assert.Equal(new[] { "1. {Group} A", "B1", "2. {Group} A", "B2" }, t.Entscheidungsgruppe.Teams.Select(x => x.Teamname));
+            Assert.All(t.Entscheidungsgruppe.Spiele.Where(x => x.Gruppevoraus1 == t.Gruppen[0]), x => Assert.Null(x.TeamHeim));
+        }
+
+        [Fact]
+        public void Zwischengruppen_GesamtwertungZaehltAuchDieZwischengruppenspiele()
+        {
+            ZwischengruppenTunier t = new ZwischengruppenTunier() { Gruppen = ZweiGruppen(), TeamsWeiterkommen = 2, ZwischengruppeTeamsWeiterkommen = 2 };
+            t.CreateGames();
+            Gruppe zg = t.Zwischengruppen.Single();
+            Assert.Equal("{Hauptgruppe} A", zg.Gruppenname);
+            Assert.Equal(4, zg.Spiele.Count);
+
+            GruppeSpielen(t.Gruppen[0], s => t.ReloadGames(s, true));
+            GruppeSpielen(t.Gruppen[1], s => t.ReloadGames(s, true));
+            Assert.Equal(new[] { "A1", "A2", "B1", "B2" }, zg.Teams.Select(x => x.Teamname).OrderBy(x => x));
+            t.ReloadGames(Ergebnis(zg.Spiele, "A1", 2, "B1", 0), true);
+            t.ReloadGames(Ergebnis(zg.Spiele, "A1", 1, "B2", 0), true);
+            t.ReloadGames(Ergebnis(zg.Spiele, "B1", 1, "A2", 0), true);
+            t.ReloadGames(Ergebnis(zg.Spiele, "A2", 0, "B2", 0), true);
+            Assert.Equal("A1", t.Finale[0].NameHeim);
+            Assert.Equal("B1", t.Finale[0].NameGast);
+
+            t.AlleTeamsPlatzieren();
+            Team a1 = t.Teams.Single(x => x.Teamname == "A1");
+            Assert.Equal(4, a1.GespielteSpiele);
+            Assert.Equal(12, a1.Punkte);
+            Assert.Equal("8:0", a1.Torverhältnis);
+            Assert.Equal(2, t.Teams.Single(x => x.Teamname == "A3").GespielteSpiele);
+        }
+    }
+}
