@@ -50,6 +50,38 @@ namespace CompetitionmanagerMobile.Tests.Model
         }
 
         [Fact]
+        public void GruppenKO_GleichstandDerBestenZweiten_WildcardwahlBestimmtDasTeamDazu()
+        {
+            GruppenKOTunier t = new GruppenKOTunier() { TeamsWeiterkommenDazu = 1 };
+            t.Gruppen = new ObservableCollection<Gruppe>()
+            {
+                new Gruppe() { GruppenID = 1, Teams = Teams("A1", "A2", "A3") },
+                new Gruppe() { GruppenID = 2, Teams = Teams("B1", "B2", "B3") },
+                new Gruppe() { GruppenID = 3, Teams = Teams("C1", "C2", "C3") },
+            };
+            t.CreateGames();
+            Assert.Equal("1. {Bester} 2. {Platz}", t.Finale2[0].NameGast);
+            Gruppe wildcards = null;
+            foreach (Gruppe g in t.Gruppen)
+            {
+                string x = g.Teams[0].Teamname.Substring(0, 1);
+                t.ReloadGames(Ergebnis(g.Spiele, x + "1", 1, x + "2", 0), true);
+                t.ReloadGames(Ergebnis(g.Spiele, x + "1", 1, x + "3", 0), true);
+                wildcards = t.ReloadGames(Ergebnis(g.Spiele, x + "2", 1, x + "3", 0), true);
+            }
+            Assert.Equal(-1, wildcards.GruppenID);
+
+            // Die Tabelle setzt die Wahl über WildcardSt; TeamsDazuWildcard ordnet nach WildcardDazu.
+            string[] wahl = { "2", "1", "3" };
+            for (int i = 0; i < 3; i++)
+            {
+                wildcards.Teams[i].WildcardSt = wahl[i];
+            }
+            t.TeamsDazuWildcard(wildcards.Teams.ToList());
+            Assert.Equal("B2", t.Finale2[0].NameGast);
+        }
+
+        [Fact]
         public void Entscheidungsgruppe_KomplettGespielteGruppe_TraegtIhreErstenEin()
         {
             EntscheidungsgruppeTunier t = new EntscheidungsgruppeTunier() { Gruppen = ZweiGruppen(), TeamsWeiterkommen = 2 };

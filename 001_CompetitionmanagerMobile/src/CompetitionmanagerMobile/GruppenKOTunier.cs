@@ -457,6 +457,7 @@ namespace CompetitionmanagerMobile
                             {
                                 if (tsdazu.Where(x => x.Platzierung == i).Count() != 1)
                                 {
+                                    tsdazu.ForEach(x => x.IsWildcardDazu = true);
                                     return new Gruppe() { Teams = new ObservableCollection<Team>(tsdazu), GruppenID = -1 };
                                 }
                             }
