@@ -92,7 +92,8 @@ namespace CompetitionmanagerMobile.Tests.Model
 
             GruppeSpielen(t.Gruppen[0], s => t.ReloadGames(s, true));
             Assert.Equal(new[] { "A1", "1. {Group} B", "A2", "2. {Group} B" }, t.Entscheidungsgruppe.Teams.Select(x => x.Teamname));
-            Assert.All(t.Entscheidungsgruppe.Spiele, x => Assert.Contains(x.NameHeim + x.NameGast, new[] { "A1" + "1. {Group} B", "A1" + "2. {Group} B", "1. {Group} B" + "A2", "2. {Group} B" + "A2", "A2" + "1. {Group} B", "A2" + "2. {Group} B", "1. {Group} B" + "A1", "2. {Group} B" + "A1" }));
+            Assert.All(t.Entscheidungsgruppe.Spiele, x => Assert.Equal(x.Gruppevoraus1 == t.Gruppen[0], x.TeamHeim != null));
+            Assert.All(t.Entscheidungsgruppe.Spiele, x => Assert.Equal(x.Gruppevoraus2 == t.Gruppen[0], x.TeamGast != null));
 
             GruppeSpielen(t.Gruppen[1], s => t.ReloadGames(s, true));
             t.Entscheidungsgruppe.Spiele.ForEach(x => Beenden(x, x.NameHeim.EndsWith("1") ? 1 : 0, x.NameGast.EndsWith("1") ? 1 : 0));
