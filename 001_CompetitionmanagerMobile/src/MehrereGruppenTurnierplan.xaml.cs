@@ -1,7 +1,5 @@
 using Acr.UserDialogs;
 using CompetitionmanagerMobile.Resources;
-using CompetitionmanagerMobile.ViewModels;
-using Plugin.MtAdmob;
 using Rg.Plugins.Popup.Services;
 using System;
 using System.Globalization;

@@ -27,11 +27,5 @@ namespace CompetitionmanagerMobile
             });
         }
 
-        private object FindResource(string key)
-        {
-            if (Resources != null && Resources.TryGetValue(key, out var value))
-                return value;
-            return Application.Current.Resources[key];
-        }
     }
 }

@@ -94,7 +94,7 @@ namespace Device
 
         static string Show(string value)
         {
-            return value == null ? "" : XAMLStringConverter.Convert(value);
+            return value == null ? "" : CompetitionmanagerMobile.XAMLStringConverter.Convert(value);
         }
 
         /// <summary>An icon glyph shown by the name of its resource (IconHome...).</summary>
@@ -178,7 +178,7 @@ namespace Device
                     var items = swipe.RightItems.Concat(swipe.LeftItems).ToList();
                     if (items.Count > 0)
                     {
-                        Line(depth + 1, "swipe: " + string.Join("  ", items.Select(x => Number(x, active) + SwipeText(x))));
+                        Line(depth + 1, "swipe: " + string.Join("  ", items.Select(x => Number(x, active) + SwipeText(x as Element))));
                     }
                     return;
                 case ViewCell cell:
@@ -221,6 +221,10 @@ namespace Device
         string TabTitle(TabViewItem item)
         {
             var header = item.Header;
+            if (header is Image image)
+            {
+                return Icon(image.Source);
+            }
             var label = header as Label ?? (header as Layout<View>)?.Children.OfType<Label>().FirstOrDefault();
             return label != null ? Show(label.Text) : "tab";
         }

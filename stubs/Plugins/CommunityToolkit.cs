@@ -86,6 +86,7 @@ namespace Xamarin.CommunityToolkit.UI.Views
         }
 
         public ObservableCollection<TabViewItem> TabItems { get; }
+        public double TabStripHeight { get; set; }
 
         public int SelectedIndex
         {

@@ -6,7 +6,7 @@ namespace Plugin.StoreReview
 {
     public interface IStoreReview
     {
-        Task RequestReview(bool testMode);
+        Task RequestReview(bool testMode = false);
     }
 
     public sealed class StoreReviewImplementation : IStoreReview

@@ -96,6 +96,8 @@ namespace Xamarin.Forms
         public int MaxLength { get; set; } = int.MaxValue;
         public TextAlignment HorizontalTextAlignment { get; set; }
         public bool IsReadOnly { get; set; }
+        public bool IsTextPredictionEnabled { get; set; } = true;
+        public bool IsSpellCheckEnabled { get; set; } = true;
 
         public event EventHandler<TextChangedEventArgs> TextChanged;
         public event EventHandler Completed;

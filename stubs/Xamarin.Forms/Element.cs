@@ -168,6 +168,7 @@ namespace Xamarin.Forms
         public bool InputTransparent { get => (bool)GetValue(InputTransparentProperty); set => SetValue(InputTransparentProperty, value); }
         public Style Style { get => (Style)GetValue(StyleProperty); set => SetValue(StyleProperty, value); }
         public IList<TriggerBase> Triggers { get; }
+        public int TabIndex { get; set; }
         public bool IsFocused { get; private set; }
         public double Width => WidthRequest;
         public double Height => HeightRequest;

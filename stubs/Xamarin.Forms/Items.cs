@@ -208,6 +208,32 @@ namespace Xamarin.Forms
         }
     }
 
+    /// <summary>Makes a layout's children from an items source through a template, each child given its item as context.</summary>
+    public static class BindableLayout
+    {
+        public static readonly BindableProperty ItemsSourceProperty = BindableProperty.CreateAttached("ItemsSource", typeof(IEnumerable), typeof(BindableLayout),
+            propertyChanged: (b, o, n) => Fill((Layout<View>)b));
+        public static readonly BindableProperty ItemTemplateProperty = BindableProperty.CreateAttached("ItemTemplate", typeof(DataTemplate), typeof(BindableLayout),
+            propertyChanged: (b, o, n) => Fill((Layout<View>)b));
+
+        public static void SetItemsSource(BindableObject b, IEnumerable value) => b.SetValue(ItemsSourceProperty, value);
+        public static IEnumerable GetItemsSource(BindableObject b) => (IEnumerable)b.GetValue(ItemsSourceProperty);
+        public static void SetItemTemplate(BindableObject b, DataTemplate value) => b.SetValue(ItemTemplateProperty, value);
+        public static DataTemplate GetItemTemplate(BindableObject b) => (DataTemplate)b.GetValue(ItemTemplateProperty);
+
+        static void Fill(Layout<View> layout)
+        {
+            layout.Children.Clear();
+            DataTemplate template = GetItemTemplate(layout);
+            foreach (object item in GetItemsSource(layout)?.Cast<object>().ToList() ?? new List<object>())
+            {
+                View view = template?.CreateContent() as View ?? new Label { Text = item?.ToString() };
+                view.BindingContext = item;
+                layout.Children.Add(view);
+            }
+        }
+    }
+
     public enum ListViewCachingStrategy { RetainElement, RecycleElement, RecycleElementAndDataTemplate }
     public enum ListViewSelectionMode { None, Single }
     public enum SeparatorVisibility { Default, None }
@@ -371,18 +397,52 @@ namespace Xamarin.Forms
         }
     }
 
-    public class SwipeItems : ObservableCollection<Element>
+    /// <summary>The swipe items of one side of a SwipeView; their Parent is this collection, whose Parent is the SwipeView.</summary>
+    public class SwipeItems : Element, IList<ISwipeItem>, INotifyCollectionChanged
     {
+        readonly ObservableCollection<ISwipeItem> items = new ObservableCollection<ISwipeItem>();
+
         public SwipeItems()
         {
+            items.CollectionChanged += (s, e) =>
+            {
+                e.OldItems?.OfType<Element>().ToList().ForEach(RemoveLogicalChild);
+                e.NewItems?.OfType<Element>().ToList().ForEach(AddLogicalChild);
+                CollectionChanged?.Invoke(this, e);
+            };
         }
 
-        public SwipeItems(IEnumerable<Element> items) : base(items)
+        public SwipeItems(IEnumerable<ISwipeItem> items) : this()
         {
+            foreach (ISwipeItem item in items)
+            {
+                Add(item);
+            }
         }
 
         public SwipeMode Mode { get; set; }
         public SwipeBehaviorOnInvoked SwipeBehaviorOnInvoked { get; set; }
+        public int Count => items.Count;
+        public bool IsReadOnly => false;
+
+        public ISwipeItem this[int index]
+        {
+            get => items[index];
+            set => items[index] = value;
+        }
+
+        public event NotifyCollectionChangedEventHandler CollectionChanged;
+
+        public void Add(ISwipeItem item) => items.Add(item);
+        public void Clear() => items.Clear();
+        public bool Contains(ISwipeItem item) => items.Contains(item);
+        public void CopyTo(ISwipeItem[] array, int arrayIndex) => items.CopyTo(array, arrayIndex);
+        public IEnumerator<ISwipeItem> GetEnumerator() => items.GetEnumerator();
+        IEnumerator IEnumerable.GetEnumerator() => items.GetEnumerator();
+        public int IndexOf(ISwipeItem item) => items.IndexOf(item);
+        public void Insert(int index, ISwipeItem item) => items.Insert(index, item);
+        public bool Remove(ISwipeItem item) => items.Remove(item);
+        public void RemoveAt(int index) => items.RemoveAt(index);
     }
 
     public class SwipeView : ContentView
@@ -404,20 +464,9 @@ namespace Xamarin.Forms
 
         SwipeItems Own(SwipeItems old, SwipeItems items)
         {
-            if (old != null)
-            {
-                old.CollectionChanged -= ItemsChanged;
-                old.ToList().ForEach(RemoveLogicalChild);
-            }
-            items.CollectionChanged += ItemsChanged;
-            items.ToList().ForEach(AddLogicalChild);
+            RemoveLogicalChild(old);
+            AddLogicalChild(items);
             return items;
-        }
-
-        void ItemsChanged(object sender, NotifyCollectionChangedEventArgs e)
-        {
-            e.OldItems?.Cast<Element>().ToList().ForEach(RemoveLogicalChild);
-            e.NewItems?.Cast<Element>().ToList().ForEach(AddLogicalChild);
         }
 
         public void Open(OpenSwipeItem openSwipeItem) => OpenSide = openSwipeItem;

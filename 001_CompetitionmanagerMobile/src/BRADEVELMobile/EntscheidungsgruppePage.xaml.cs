@@ -1,5 +1,3 @@
-using CompetitionmanagerMobile.DBData;
-using CompetitionmanagerMobile.Enumerables;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

@@ -5,8 +5,15 @@ namespace CompetitionmanagerMobile
 {
     public partial class MainPage : ContentPage
     {
+        private object CreateTournamentCell()
+        {
+            return new fa { root = this }.LoadDataTemplate();
+        }
+
         private sealed partial class fa
         {
+            internal MainPage root;
+
             internal object LoadDataTemplate()
             {
                 var viewCell = new ViewCell();

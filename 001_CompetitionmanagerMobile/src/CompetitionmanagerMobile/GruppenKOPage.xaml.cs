@@ -1,5 +1,4 @@
 using CompetitionmanagerMobile.Resources;
-using MarcTron.Plugin.Events;
 using Newtonsoft.Json;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
@@ -9,7 +8,6 @@ using Xamarin.CommunityToolkit.UI.Views;
 
 namespace CompetitionmanagerMobile
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class GruppenKOPage : ContentPage
     {
         public GruppenKOPage()

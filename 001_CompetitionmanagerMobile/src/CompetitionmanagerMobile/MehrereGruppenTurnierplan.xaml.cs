@@ -1,6 +1,5 @@
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using CompetitionmanagerMobile.Datenakzess;
 
 namespace CompetitionmanagerMobile {
     [XamlCompilation (XamlCompilationOptions.Compile)]

@@ -3,11 +3,8 @@ using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
-using CompetitionmanagerMobile.ButtonFunction;
-using CompetitionmanagerMobile.Interfaces;
 using CompetitionmanagerMobile.Resources;
 using Xamarin.Forms.PlatformConfiguration;
-using CompetitionmanagerMobile.Extensions;
 
 namespace CompetitionmanagerMobile
 {

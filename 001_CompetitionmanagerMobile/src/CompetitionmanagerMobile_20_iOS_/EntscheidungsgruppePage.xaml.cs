@@ -1,6 +1,5 @@
 using Xamarin.Forms;
 using Xamarin.Forms.Shapes;
-using SQLite;
 
 namespace CompetitionmanagerMobile
 {

@@ -1,7 +1,6 @@
 using Acr.UserDialogs;
 using MarcTron.Plugin;
 using Newtonsoft.Json;
-using SQLite;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -11,7 +10,6 @@ using Xamarin.Forms.Xaml;
 
 namespace CompetitionmanagerMobile
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class NurGruppenphasePage : ContentPage
     {
         public NurGruppenphasePage()
@@ -190,16 +188,6 @@ namespace CompetitionmanagerMobile
         #endregion
 
         #region teamTemplate
-
-        object FindResource(string key)
-        {
-            if (Resources != null && Resources.TryGetValue(key, out object value))
-            {
-                return value;
-            }
-            Application.Current.Resources.TryGetValue(key, out value);
-            return value;
-        }
 
         DataTemplate CreateTeamTemplate()
         {

@@ -1,5 +1,4 @@
 using Android.Content.PM;
-using Android.Provider;
 using Xamarin.Forms;
 
 namespace CompetitionmanagerMobile.Droid

@@ -1,5 +1,4 @@
 using Firebase.Analytics;
-using OLab4Mobile;
 using Xamarin.Essentials;
 
 namespace CompetitionmanagerMobile.Droid

@@ -1,6 +1,4 @@
-using CompetitionmanagerMobile.Model;
 using CompetitionmanagerMobile.Resources;
-using CompetitionmanagerMobile.Services;
 using Rg.Plugins.Popup.Services;
 using Xamarin.CommunityToolkit.Effects;
 using Xamarin.Forms;

@@ -1,8 +1,6 @@
 using CompetitionmanagerMobile.Resources;
 using Newtonsoft.Json;
 using System.Runtime.CompilerServices;
-using Xamarin.CommunityToolkit.ObjectModel;
-using Xamarin.CommunityToolkit.UI.Views.Options;
 using Xamarin.Forms;
 
 namespace CompetitionmanagerMobile

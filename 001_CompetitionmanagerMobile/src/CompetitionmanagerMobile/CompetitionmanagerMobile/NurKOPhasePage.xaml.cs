@@ -1,10 +1,6 @@
 using Newtonsoft.Json;
-using CompetitionmanagerMobile.Model;
-using Competitionmanager.Model;
 using CompetitionmanagerMobile.Resources;
 using Xamarin.Forms;
-using CompetitionmanagerMobile.Helfer;
-using static CompetitionmanagerMobile.Helfer.Enums;
 using Xamarin.Forms.Xaml;
 using Xamarin.CommunityToolkit.Effects;
 

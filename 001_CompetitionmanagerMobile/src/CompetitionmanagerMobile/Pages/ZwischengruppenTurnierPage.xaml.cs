@@ -1,9 +1,9 @@
 using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
+using MvvmHelpers;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using CompetitionmanagerMobile.Service;
 using System.Runtime.CompilerServices;
 using Xamarin.CommunityToolkit.Effects;
 

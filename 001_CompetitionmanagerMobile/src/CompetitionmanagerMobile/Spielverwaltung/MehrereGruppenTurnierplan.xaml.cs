@@ -9,7 +9,6 @@ using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 namespace CompetitionmanagerMobile
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class MehrereGruppenTurnierplan : ContentPage
     {
         List<MehrereSpielpläne> Spielpläne = new List<MehrereSpielpläne>();

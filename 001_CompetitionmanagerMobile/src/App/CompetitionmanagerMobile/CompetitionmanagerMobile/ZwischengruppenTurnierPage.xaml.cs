@@ -1,16 +1,4 @@
-using CompetitionmanagerMobile.BusinessLogic;
-using CompetitionmanagerMobile.BusinessLogic.GeneratorHelpers;
-using CompetitionmanagerMobile.BusinessLogic.ImportExport;
-using CompetitionmanagerMobile.BusinessLogic.Messages;
-using CompetitionmanagerMobile.BusinessLogic.Models;
-using CompetitionmanagerMobile.BusinessLogic.Models.Generators;
-using CompetitionmanagerMobile.BusinessLogic.Presentation;
-using CompetitionmanagerMobile.CustomElements;
-using CompetitionmanagerMobile.Database;
-using CompetitionmanagerMobile.Interfaces;
-using CompetitionmanagerMobile.PopupViews;
 using CompetitionmanagerMobile.Resources;
-using CompetitionmanagerMobile.Styles.CellCustomization;
 using Rg.Plugins.Popup.Extensions;
 using System;
 using Xamarin.Forms;

@@ -6,15 +6,12 @@ using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using System.Threading.Tasks;
 using System.Collections.ObjectModel;
-using Xamarin.CommunityToolkit.UI.Views.Options;
-using Xamarin.CommunityToolkit.Extensions;
 using Acr.UserDialogs;
 using Xamarin.Essentials;
 using CompetitionmanagerMobile.Resources;
 
 namespace CompetitionmanagerMobile
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class ZwischengruppenTurnierPage : ContentPage
     {
         ZwischengruppenTunier tunier;

@@ -61,11 +61,5 @@ namespace CompetitionmanagerMobile
                 (Color)FindResource("DarkForeground"));
         }
 
-        private object FindResource(string key)
-        {
-            if (Resources != null && Resources.TryGetValue(key, out var value))
-                return value;
-            return Application.Current.Resources[key];
-        }
     }
 }

@@ -1,6 +1,5 @@
 namespace CompetitionmanagerMobile
 {
-    using CompetitionmanagerMobile.Data;
     using CompetitionmanagerMobile.Resources;
     using System;
     using System.Linq;

@@ -1,5 +1,4 @@
 using Acr.UserDialogs;
-using CompetitionmanagerMobile.Datenbank;
 using CompetitionmanagerMobile.Resources;
 using Plugin.StoreReview;
 using System;
@@ -10,7 +9,6 @@ using Xamarin.Forms.Xaml;
 
 namespace CompetitionmanagerMobile
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class NurKOPhasePage : ContentPage
     {
         public NurKOPhasePage()

@@ -1,11 +1,7 @@
-using CompetitionmanagerMobile.Helper;
-using CompetitionmanagerMobile.Models;
 using CompetitionmanagerMobile.Resources;
 using MarcTron.Plugin.Controls;
-using SQLite;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using static CompetitionmanagerMobile.Enumerates.TurnierEnumerates;
 
 namespace CompetitionmanagerMobile
 {

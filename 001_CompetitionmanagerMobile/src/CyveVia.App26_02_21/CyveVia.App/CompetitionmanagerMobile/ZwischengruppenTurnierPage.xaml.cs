@@ -6,11 +6,9 @@ using Xamarin.Forms.Xaml;
 using CompetitionmanagerMobile.Resources;
 using Xamarin.Forms.DataGrid;
 using Plugin.StoreReview;
-using Xamarin.CommunityToolkit.Extensions;
 
 namespace CompetitionmanagerMobile
 {
-  [XamlCompilation(XamlCompilationOptions.Compile)]
   public partial class ZwischengruppenTurnierPage : ContentPage
   {
     #region Templates

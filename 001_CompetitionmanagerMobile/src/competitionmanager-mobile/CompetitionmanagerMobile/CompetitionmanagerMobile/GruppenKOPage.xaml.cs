@@ -1,5 +1,4 @@
 using CompetitionmanagerMobile.Resources;
-using CompetitionmanagerMobile.Services;
 using Xamarin.CommunityToolkit.UI.Views;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
@@ -9,11 +8,6 @@ namespace CompetitionmanagerMobile
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class GruppenKOPage : ContentPage
     {
-        public GruppenKOPage()
-        {
-            InitializeComponent();
-        }
-
         private DataTemplate CreateCriteriaTemplate()
         {
             return new DataTemplate(() =>

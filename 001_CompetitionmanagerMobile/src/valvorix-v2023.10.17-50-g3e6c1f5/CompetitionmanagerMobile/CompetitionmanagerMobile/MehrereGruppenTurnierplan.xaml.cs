@@ -1,7 +1,4 @@
-using CompetitionmanagerMobile.HandlerHolder;
 using CompetitionmanagerMobile.Resources;
-using CompetitionmanagerMobile.UtilClasses;
-using CompetitionmanagerMobile.ViewModels;
 
 using MarcTron.Plugin;
 
@@ -11,7 +8,6 @@ using System.ComponentModel;
 using System.Timers;
 
 using Xamarin.Forms;
-using Xamarin.Forms.PlatformConfiguration.WindowsSpecific;
 
 namespace CompetitionmanagerMobile
 {
@@ -46,17 +42,5 @@ namespace CompetitionmanagerMobile
             });
         }
 
-        private object FindStaticResource(string key)
-        {
-            if (Resources != null && Resources.TryGetValue(key, out object value))
-            {
-                return value;
-            }
-            if (Application.Current != null && Application.Current.Resources.TryGetValue(key, out value))
-            {
-                return value;
-            }
-            return Color.Default;
-        }
     }
 }

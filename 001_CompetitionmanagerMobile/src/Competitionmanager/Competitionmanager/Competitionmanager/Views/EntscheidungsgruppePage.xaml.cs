@@ -1,8 +1,6 @@
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xamarin.Forms.PlatformConfiguration;
-using Xamarin.CommunityToolkit.Extensions;
-using CompetitionmanagerMobile.Models;
 using Acr.UserDialogs;
 
 namespace CompetitionmanagerMobile

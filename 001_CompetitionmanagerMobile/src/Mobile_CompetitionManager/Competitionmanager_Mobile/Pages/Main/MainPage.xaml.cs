@@ -7,16 +7,6 @@ namespace CompetitionmanagerMobile
 
     using Acr.UserDialogs;
 
-    using CompetitionmanagerMobile.AppLogic.Clients;
-    using CompetitionmanagerMobile.AppLogic.Communicator;
-    using CompetitionmanagerMobile.AppLogic.Database;
-    using CompetitionmanagerMobile.AppObjects.Main.Converter;
-    using CompetitionmanagerMobile.AppObjects.Styles;
-    using CompetitionmanagerMobile.Pages.DataProtection;
-    using CompetitionmanagerMobile.Pages.Main;
-    using CompetitionmanagerMobile.Pages.Main.CreateNewTournament;
-    using CompetitionmanagerMobile.Pages.Main.TestPage;
-    using CompetitionmanagerMobile.PlatformSpecific;
     using CompetitionmanagerMobile.Resources;
 
     using MarcTron.Plugin.Controls;
@@ -46,89 +36,6 @@ namespace CompetitionmanagerMobile
         private Button btAddTurnier;
 
         private MTAdView myAds;
-
-        public MainPage()
-        {
-            this.InitializeComponent();
-            NavigationPage.SetIconColor(this, (Color)Application.Current.Resources["TopbarForeground"]);
-            NavigationPage.SetHasNavigationBar(this, true);
-            NavigationPage.SetHasBackButton(this, false);
-            Xamarin.Forms.PlatformConfiguration.iOSSpecific.Page.SetUseSafeArea(this, true);
-
-            this.BackgroundColor = Color.White;
-            this.Title = (string)Application.Current.Resources["TournamentsTitle"];
-        }
-
-        public void TBIStyle_Clicked(object sender, EventArgs e)
-        {
-            AppStyles.SetNewAppStyle(sender == this.TBIStyleLight);
-        }
-
-        public void btAddTurnier_Clicked(object sender, EventArgs e)
-        {
-            Debug.WriteLine("Test:Poly:Exercise1");
-
-            Navigation.PushPopupAsync(new CreateNewTournament_Popup());
-        }
-
-        public void TBIDatenschutz_Clicked(object sender, EventArgs e)
-        {
-            this.Navigation.PushModalAsync(new Datenschutzerklärung_Page());
-        }
-
-        public void TBIMore_Clicked(object sender, EventArgs e)
-        {
-            DependencyService.Get<ISpecificHandler>().OpenWebpage("https://docs.example/Help");
-        }
-
-        public void LVTuniere_ItemSelected(object sender, SelectedItemChangedEventArgs e)
-        {
-            if (e.SelectedItem == null)
-            {
-                return;
-            }
-
-            TournamentClientEntry e1 = (TournamentClientEntry)e.SelectedItem;
-            if (!Initial.CheckIfNetworkIsAvailable())
-            {
-                UserDialogs.Instance.AlertAsync(AppResources.NetworkNotFoundMsg);
-            }
-            else
-            {
-                UserDialogs.Instance.Loading(AppResources.Tournament_Loading_Download);
-                Communicator.GetTournamentOutOfDb(Convert.ToInt32(e1.TurnierIDServer, CultureInfo.CurrentCulture));
-                Navigation.PushModalAsync(new TournView(e1.TurnierIDServer), true);
-            }
-        }
-
-        /// <summary>
-        /// Loads the language.
-        /// </summary>
-        private void LoadLanguage()
-        {
-            string localTableLanguage = string.Empty;
-            try
-            {
-                this.Title = (string)Application.Current.Resources["TournamentsTitle"];
-
-                localTableLanguage = LocalDatabase.Instance().Language();
-
-                if (localTableLanguage == string.Empty)
-                {
-                    LocalDatabase.Instance().SaveLanguage(this.Language);
-                }
-                else
-                {
-                    LanguageManager.SetLocal(localTableLanguage);
-                }
-
-                Navigation.PushModalAsync(new MainPage());
-            }
-            catch (Exception e)
-            {
-                Debug.WriteLine("SaveLanguage: " + e);
-            }
-        }
 
         private static object Resource(string key)
         {
