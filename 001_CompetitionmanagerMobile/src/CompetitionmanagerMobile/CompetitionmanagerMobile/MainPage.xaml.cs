@@ -29,7 +29,7 @@ namespace CompetitionmanagerMobile
             {
                 if ((Application.Current.Properties["language"] as string) != AppResources.ID)
                 {
-                    AppResources.Culture = new CultureInfo(AppResources.ID);
+                    AppResources.Culture = new CultureInfo(Application.Current.Properties["language"] as string);
                 }
             }
 
@@ -79,6 +79,10 @@ namespace CompetitionmanagerMobile
 
         private async void MainPage_Appearing(object sender, EventArgs e)
         {
+            // The list follows what the pages opened from it created, changed or deleted.
+            Tuniere = StoreHelper.AlleTuniereAuslesen();
+            LVTuniere.ItemsSource = Tuniere;
+            tbKeineTuniere.IsVisible = Tuniere.Count == 0;
 
             if (!Application.Current.Properties.ContainsKey("style"))
             {               
