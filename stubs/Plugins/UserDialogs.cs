@@ -92,6 +92,7 @@ namespace Acr.UserDialogs
                 HasInput = true,
                 Text = config.Text ?? "",
                 Placeholder = config.Placeholder,
+                // Checked as the user types (the accept button follows IsValid); the first text is not checked.
                 TextChanged = x =>
                 {
                     if (config.MaxLength.HasValue && x.Text.Length > config.MaxLength.Value)
@@ -107,7 +108,6 @@ namespace Acr.UserDialogs
                     }
                 },
             };
-            dialog.Type(dialog.Text);
             string answer = await Dialogs.Show(dialog);
             var result = new PromptResult(answer == config.OkText, dialog.Text);
             config.OnAction?.Invoke(result);

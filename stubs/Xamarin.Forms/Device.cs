@@ -113,6 +113,15 @@ namespace Xamarin.Forms.Internals
             WaitIdle(20, 2000);
         }
 
+        /// <summary>The app's process ends (a test restarts the app): its Device timers stop.</summary>
+        public void StopTimers()
+        {
+            lock (timers)
+            {
+                timers.Clear();
+            }
+        }
+
         /// <summary>Waits until the loop has had nothing to do for quietMs (Device timers due within that time count as work), at most maxMs.</summary>
         public void WaitIdle(int quietMs = 30, int maxMs = 3000)
         {

@@ -61,6 +61,7 @@ namespace CompetitionmanagerMobile.Tests.Ui
                 PopupNavigation.Instance.PopAllAsync();
                 AppResources.Culture = null;
                 Application.Current = null;
+                UiLoop.Instance.StopTimers();
             });
         }
 
