@@ -187,9 +187,11 @@ namespace Device
                 case TextCell textCell:
                     Line(depth, Show(textCell.Text));
                     return;
+                case MarcTron.Plugin.Controls.MTAdView _:
+                    Line(depth, "[ad banner]");
+                    return;
                 case Xamarin.Forms.Shapes.Shape _:
                 case MediaElement _:
-                case MarcTron.Plugin.Controls.MTAdView _:
                     return;
             }
             if (tappable)
