@@ -14,11 +14,6 @@ namespace CompetitionmanagerMobile
         public NurGruppenphasePage(AlleGegenAlleTunier tunier) => throw new NotImplementedException("#6");
     }
 
-    public partial class NurKOPhasePage : ContentPage
-    {
-        public NurKOPhasePage(KOTunier tunier) => throw new NotImplementedException("#7");
-    }
-
     public partial class GruppenKOPage : ContentPage
     {
         public GruppenKOPage(GruppenKOTunier tunier) => throw new NotImplementedException("#8");

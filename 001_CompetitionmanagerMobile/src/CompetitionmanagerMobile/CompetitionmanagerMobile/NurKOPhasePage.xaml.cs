@@ -91,5 +91,16 @@ namespace CompetitionmanagerMobile
         {
             target.SetAppThemeColor(property, (Color)GetTemplateResource(lightKey), (Color)GetTemplateResource(darkKey));
         }
+
+        private sealed class gn
+        {
+            internal NurKOPhasePage root;
+            internal object[] parentValues;
+
+            internal object LoadDataTemplate()
+            {
+                return root.CreateTeamCell();
+            }
+        }
     }
 }

@@ -7,6 +7,15 @@ namespace CompetitionmanagerMobile
 {
     public partial class NurKOPhasePage : ContentPage
     {
+        private ToolbarItem TBIHome;
+        private ToolbarItem TBIRandom;
+        private ToolbarItem TBIRename;
+        private ListView LVTeams;
+        private IconButton btAddPlayer;
+        private Label tbSpieleCount;
+        private Button btWeiter;
+        private MTAdView myAds;
+
         private void InitializeComponent()
         {
             object Res(string key) => Application.Current.Resources[key];

@@ -1,8 +1,11 @@
 using Acr.UserDialogs;
 using CompetitionmanagerMobile.Resources;
+using MarcTron.Plugin;
 using Plugin.StoreReview;
 using System;
+using System.Collections.ObjectModel;
 using System.Linq;
+using System.Text.RegularExpressions;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
@@ -11,15 +14,20 @@ namespace CompetitionmanagerMobile
 {
     public partial class NurKOPhasePage : ContentPage
     {
-        public NurKOPhasePage()
+        private static readonly Random zufall = new Random();
+        private readonly KOTunier tunier;
+        private string alterName;
+
+        public NurKOPhasePage(KOTunier tunier)
         {
+            this.tunier = tunier;
             InitializeComponent();
 
-            LVTeams.ItemsSource = App.Datenbank.LadeTeams();
+            LVTeams.ItemsSource = tunier.Teams;
             CrossStoreReview.Current.RequestReview();
-            tbSpieleCount.Text = App.Datenbank.LadeAnzahlAufgestellterSpiele() + "/" + Constants.ANZAHL_SPIELE;
+            tbSpieleCount.Text = AppResources.SpieleCount + tunier.SpieleCount;
 
-            if (Settings.AnzeigeAdmobBanner)
+            if ((bool)Application.Current.Resources["Version"])
             {
                 my_ads_setup();
             }
@@ -36,7 +44,7 @@ namespace CompetitionmanagerMobile
         {
             base.OnAppearing();
             NavigationPage.SetHasBackButton(this, false);
-            LVTeams.ItemsSource = App.Datenbank.LadeTeams();
+            LVTeams.ItemsSource = tunier.Teams;
         }
 
         async void LVTeams_ItemTapped(object sender, ItemTappedEventArgs e)
@@ -46,27 +54,51 @@ namespace CompetitionmanagerMobile
 
         private async void TBIRename_Clicked(object sender, EventArgs e)
         {
+            PromptResult result = await UserDialogs.Instance.PromptAsync(new PromptConfig
+            {
+                Message = AppResources.tbRenameInfo_Text,
+                Text = tunier.Name,
+                MaxLength = 50,
+                InputType = InputType.Name,
+                OkText = AppResources.CDRename_PrimaryButtonText,
+                CancelText = AppResources.Cancel,
+                Placeholder = AppResources.TournamentName_PlaceholderText,
+                OnTextChanged = args => args.Value = Regex.Replace(args.Value, @"[^a-zßA-Z0-9-.,äüö\s]", "")
+            });
+            if (!result.Ok)
+            {
+                return;
+            }
+            string name = result.Text.Trim();
+            if (name == "" || StoreHelper.AlleTuniereAuslesen().Any(x => (x as Tunier).Name == name))
+            {
+                await UserDialogs.Instance.AlertAsync(AppResources.AlertNoName);
+                return;
+            }
+            StoreHelper.RemoveTunier(tunier);
+            tunier.Name = name;
+            StoreHelper.TunierSpeichern(tunier);
         }
 
         private async void TBIHome_Clicked(object sender, EventArgs e)
         {
-            bool result = await DisplayAlert("", "Zurück zum Hauptmenü?", Language.Ja, Language.Nein);
+            bool result = await DisplayAlert("", "Zurück zum Hauptmenü?", AppResources.OKText, AppResources.Cancel);
             if (result)
             {
-                await Navigation.PopAsync();
+                await Navigation.PopModalAsync();
             }
         }
 
         private async void TBIRandom_Clicked(object sender, EventArgs e)
         {
-            App.Datenbank.DeleteAllKOSpiele();
-            App.Datenbank.RandomKOSpiele();
+            tunier.Teams = new ObservableCollection<Team>(tunier.Teams.OrderBy(x => zufall.Next()));
+            Speichern();
             await Navigation.PopAsync();
         }
 
         private async void btAddPlayer_Clicked(object sender, EventArgs e)
         {
-            Tunier tunier = App.Tunier;
+            Tunier tunier = this.tunier;
             if (tunier == null)
             {
                 return;
@@ -87,16 +119,17 @@ namespace CompetitionmanagerMobile
                     {
                         return;
                     }
-                    Team team = App.Datenbank.LadeTeams().FirstOrDefault(x => x.Name == args.Text);
+                    Team team = tunier.Teams.FirstOrDefault(x => x.Teamname == args.Text);
                     if (team != null)
                     {
-                        App.Datenbank.NeuesSpiel(App.Tunier, team, new Team(-100, "Team 11", "0"), Settings.Aktueller_KO_Modus);
-                        LVTeams.ItemsSource = App.Datenbank.LadeTeams();
+                        UserDialogs.Instance.AlertAsync(AppResources.AlertDiffrentNames);
+                        LVTeams.ItemsSource = tunier.Teams;
                     }
                     else
                     {
-                        App.Datenbank.NeuesTeam(args.Text);
+                        tunier.SpielerHinzu(args.Text);
                     }
+                    Speichern();
                 }
             });
             await Navigation.PopAsync();
@@ -104,11 +137,69 @@ namespace CompetitionmanagerMobile
 
         private async void btWeiter_Clicked(object sender, EventArgs e)
         {
-            if (App.Datenbank.IstKOTunierKomplett())
+            if (IstKOTunierKomplett())
             {
-                Settings.Aktueller_Tunier_Status = 2;
-                await Navigation.PushAsync(new MenuePageNurKO(App.Datenbank.LadeAnzahlFehlerhafterKOSpiele()));
+                TunierHelper.KOSpielplan(tunier);
+                tunier.ModusFinished = true;
+                StoreHelper.TunierSpeichern(tunier);
+                await Navigation.PushAsync(new MehrereGruppenTurnierplan(tunier));
             }
+            else if (tunier.Teams.Count < 2)
+            {
+                await UserDialogs.Instance.AlertAsync(AppResources.AlertMindestensZweiTeams);
+            }
+            else
+            {
+                await UserDialogs.Instance.AlertAsync(AppResources.AlertDiffrentNames);
+            }
+        }
+
+        private bool IstKOTunierKomplett()
+        {
+            return tunier.Teams.Count >= 2 && tunier.Teams.Select(x => x.Teamname).Distinct().Count() == tunier.Teams.Count;
+        }
+
+        private void my_ads_setup()
+        {
+            myAds.AdsId = CrossMTAdmob.Current.AdsId;
+        }
+
+        private void btDelete_Clicked(object sender, EventArgs e)
+        {
+            tunier.Teams.Remove((sender as Element).BindingContext as Team);
+            Speichern();
+        }
+
+        private void Entry_TextChanged(object sender, TextChangedEventArgs e)
+        {
+            if ((sender as Entry).IsFocused && alterName == null)
+            {
+                alterName = e.OldTextValue;
+            }
+        }
+
+        private async void Entry_Unfocused(object sender, FocusEventArgs e)
+        {
+            Team team = (sender as Entry).BindingContext as Team;
+            string name = alterName;
+            alterName = null;
+            bool doppelt = name != null && tunier.Teams.Count(x => x.Teamname == team.Teamname) > 1;
+            if (doppelt)
+            {
+                team.Teamname = name;
+            }
+            Speichern();
+            if (doppelt)
+            {
+                await UserDialogs.Instance.AlertAsync(AppResources.AlertDiffrentNames);
+            }
+        }
+
+        private void Speichern()
+        {
+            LVTeams.ItemsSource = tunier.Teams;
+            tbSpieleCount.Text = AppResources.SpieleCount + tunier.SpieleCount;
+            StoreHelper.TunierSpeichern(tunier);
         }
     }
 }
