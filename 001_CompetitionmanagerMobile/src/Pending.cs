@@ -28,9 +28,4 @@ namespace CompetitionmanagerMobile
     {
         public ZwischengruppenTurnierPage(ZwischengruppenTunier tunier) => throw new NotImplementedException("#10");
     }
-
-    public partial class EinfacherPunktezählerPage : ContentPage
-    {
-        public EinfacherPunktezählerPage(PunktzählerTunier tunier) => throw new NotImplementedException("#11");
-    }
 }

@@ -25,6 +25,23 @@ namespace Xamarin.CommunityToolkit.Effects
 
         public static void SetCornerRadius(BindableObject bindable, CornerRadius value) => bindable.SetValue(CornerRadiusProperty, value);
     }
+
+    /// <summary>The edges kept clear of the iPhone's notch and bars (nothing to do on the phone shown here).</summary>
+    public struct SafeArea
+    {
+        public SafeArea(bool uniformSafeArea)
+        {
+            IsUniform = uniformSafeArea;
+        }
+
+        public bool IsUniform { get; }
+    }
+
+    public static class SafeAreaEffect
+    {
+        public static readonly BindableProperty SafeAreaProperty =
+            BindableProperty.CreateAttached("SafeArea", typeof(SafeArea), typeof(SafeAreaEffect), default(SafeArea));
+    }
 }
 
 namespace Xamarin.CommunityToolkit.UI.Views

@@ -346,6 +346,11 @@ namespace Xamarin.Forms
         public int Priority { get; set; }
         public ToolbarItemOrder Order { get; set; }
     }
+
+    /// <summary>A plain coloured box (its BackgroundColor).</summary>
+    public class BoxView : View
+    {
+    }
 }
 
 namespace Xamarin.Forms.Shapes

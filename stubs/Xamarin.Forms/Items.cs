@@ -315,6 +315,8 @@ namespace Xamarin.Forms
             object group = ShownItems.TakeWhile(x => x != row).LastOrDefault(x => x.IsGroupHeader)?.Item;
             ItemTapped?.Invoke(this, new ItemTappedEventArgs(group, item, ShownItems.Where(x => !x.IsGroupHeader).ToList().IndexOf(row)));
         }
+
+        public bool IsPullToRefreshEnabled { get; set; }
     }
 
     public enum SelectionMode { None, Single, Multiple }
