@@ -76,6 +76,25 @@ namespace CompetitionmanagerMobile.Tests.Ui
                 phone.Answer(AppResources.CDTurnierDazu_PrimaryButtonText, " Liga 2 ");
                 Assert.IsType<ModusPage>(phone.Top);
                 Assert.Equal("Liga 2", phone.Top.Title);
+
+                phone.Tap((View)phone.Find<Label>(x => x.Text == AppResources.EinfacherPunktzählerModus_Text).Parent);
+                Assert.IsType<EinfacherPunktezählerPage>(phone.Top);
+                Assert.IsType<PunktzählerTunier>(StoreHelper.AlleTuniereAuslesen().Cast<Tunier>().Single(x => x.Name == "Liga 2"));
+                phone.Back();
+                Assert.IsType<MainPage>(phone.Top);
+                Assert.Single(phone.FindAll<SwipeItem>(x => x.Text == AppResources.Delete && x.AutomationId == "Liga 2"));
+            }
+        }
+
+        [Fact]
+        public void TappingASavedTournamentOpensItsPage()
+        {
+            using (var phone = new Phone())
+            {
+                Speichern("Cup");
+                phone.Start();
+                phone.Tap(phone.Find<ListView>(), phone.Run(() => phone.Find<ListView>().ShownItems.Single().Item));
+                Assert.IsType<NurKOPhasePage>(phone.Top);
             }
         }
 
