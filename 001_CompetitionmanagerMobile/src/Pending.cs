@@ -9,11 +9,6 @@ namespace CompetitionmanagerMobile
         public MehrereGruppenTurnierplan(Tunier tunier) => throw new NotImplementedException("#4");
     }
 
-    public partial class NurGruppenphasePage : ContentPage
-    {
-        public NurGruppenphasePage(AlleGegenAlleTunier tunier) => throw new NotImplementedException("#6");
-    }
-
     public partial class NurKOPhasePage : ContentPage
     {
         public NurKOPhasePage(KOTunier tunier) => throw new NotImplementedException("#7");

@@ -163,7 +163,7 @@ namespace Device
             return null;
         }
 
-        /// <summary>What the app asked of the phone since the last screen: pages opened, ads, analytics, reviews, consent.</summary>
+        /// <summary>What the app asked of the phone since the last screen: pages opened, ads, analytics, reviews, consent, toasts.</summary>
         static string Report()
         {
             var lines = new List<string>();
@@ -179,6 +179,7 @@ namespace Device
             Since("consent", Xamarin.Google.UserMesssagingPlatform.UserMessagingPlatform.Log);
             Since("store review", Enumerable.Repeat("review requested", Plugin.StoreReview.StoreReviewImplementation.Requests).ToList());
             Since("orientation", activity.OrientationRequests.Select(x => x.ToString()).ToList());
+            Since("toast", Acr.UserDialogs.UserDialogs.Toasts);
             return lines.Count == 0 ? "" : "phone:" + Environment.NewLine + string.Join(Environment.NewLine, lines) + Environment.NewLine;
         }
     }

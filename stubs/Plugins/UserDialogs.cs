@@ -1,6 +1,7 @@
 // Stand-in for Acr.UserDialogs: alerts, confirms, prompts and action sheets that wait for the user's answer
-// (the device reads it from the console, a test gives it by a call), and the loading overlay.
+// (the device reads it from the console, a test gives it by a call), the loading overlay and toasts (recorded).
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
@@ -60,6 +61,7 @@ namespace Acr.UserDialogs
         void ShowLoading(string title = null, MaskType? maskType = null);
         void HideLoading();
         IProgressDialog Loading(string title = null, Action onCancel = null, string cancelText = null, bool show = true, MaskType? maskType = null);
+        void Toast(string message, TimeSpan? dismissTimer = null);
     }
 
     public sealed class UserDialogs : IUserDialogs
@@ -144,5 +146,10 @@ namespace Acr.UserDialogs
 
             public void Dispose() => Instance.HideLoading();
         }
+
+        /// <summary>The text of every toast shown, in order (the device shows each once).</summary>
+        public static List<string> Toasts { get; } = new List<string>();
+
+        public void Toast(string message, TimeSpan? dismissTimer = null) => Toasts.Add(message);
     }
 }

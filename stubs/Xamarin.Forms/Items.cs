@@ -237,6 +237,7 @@ namespace Xamarin.Forms
     public enum ListViewCachingStrategy { RetainElement, RecycleElement, RecycleElementAndDataTemplate }
     public enum ListViewSelectionMode { None, Single }
     public enum SeparatorVisibility { Default, None }
+    public enum ScrollToPosition { MakeVisible, Start, Center, End }
 
     public class SelectedItemChangedEventArgs : EventArgs
     {
@@ -314,6 +315,11 @@ namespace Xamarin.Forms
             }
             object group = ShownItems.TakeWhile(x => x != row).LastOrDefault(x => x.IsGroupHeader)?.Item;
             ItemTapped?.Invoke(this, new ItemTappedEventArgs(group, item, ShownItems.Where(x => !x.IsGroupHeader).ToList().IndexOf(row)));
+        }
+
+        /// <summary>Brings the item's row into view: the device shows every row, so nothing moves.</summary>
+        public void ScrollTo(object item, ScrollToPosition position, bool animated)
+        {
         }
     }
 

@@ -1,4 +1,5 @@
 using Acr.UserDialogs;
+using CompetitionmanagerMobile.Resources;
 using MarcTron.Plugin;
 using Newtonsoft.Json;
 using System;
@@ -12,30 +13,13 @@ namespace CompetitionmanagerMobile
 {
     public partial class NurGruppenphasePage : ContentPage
     {
-        public NurGruppenphasePage()
+        public NurGruppenphasePage(AlleGegenAlleTunier tunier)
         {
+            this.tunier = tunier;
             InitializeComponent();
             this.Title = CompetitionmanagerMobile.Resources.AppResources.TTeamgroup;
 
-            if (GlobSettings.Instance.tournament.Einstellungenphase.choosenspielmodus == 1)
-            {
-
-                SQLiteConnection connection = GlobSettings.Instance.GetSQLiteDB();
-
-
-
-                connection.CreateTable<Models.gruppentaburnier>();
-                connection.Close();
-            }
-            else
-            {
-                SQLiteConnection connection = GlobSettings.Instance.GetSQLiteDB();
-
-                connection.CreateTable<Models.gegeneinandermodus>();
-                connection.Close();
-
-            }
-
+            InfosZeigen();
         }
 
         protected override void OnAppearing()
@@ -44,142 +28,51 @@ namespace CompetitionmanagerMobile
 
             base.OnAppearing();
             Getarraywithlist();
-            ListTeamview.ScrollTo(GlobSettings.Instance.i);
-            GlobSettings.Instance.i = 0;
+            EinstellungenZeigen();
+            ListTeamview.ScrollTo(tunier.Teams.ElementAtOrDefault(i), ScrollToPosition.MakeVisible, false);
+            i = 0;
 
         }
 
 
         void btDelete_Clicked(System.Object sender, System.EventArgs e)
         {
-            Button btDelete = sender as Button;
-            Label.Text = btDelete.Text;
-            string nummer = btDelete.AutomationId;
+            if (tunier.Teams.Count <= MindestTeams)
+            {
+                DisplayAlert(AppResources.Fail, AppResources.AlterMinTeamsAlleGegenAlle, AppResources.OKText);
+                return;
+            }
+            Team team = (sender as SwipeItemView).BindingContext as Team;
+            Label.Text = team.Teamname;
+            string nummer = tunier.Teams.IndexOf(team).ToString();
 
-            GlobSettings.Instance.i = Int32.Parse(nummer);
-            var toast = Toast.Make(CompetitionmanagerMobile.Resources.AppResources.Teamdeleted, ToastDuration.Long, 18);
+            i = Int32.Parse(nummer);
+            UserDialogs.Instance.Toast(CompetitionmanagerMobile.Resources.AppResources.Teamdeleted, TimeSpan.FromSeconds(3.5));
 
-            toast.Show();
             Deleteteam(Int32.Parse(nummer));
             Getarraywithlist();
+            EinstellungenZeigen();
         }
 
         void Deleteteam(int nummer)
         {
-            List<Teams.Terminliste> Deletelist = new List<Teams.Terminliste>();
-
-            while (GlobSettings.Instance.gruppentaburnier.Count > 0)
-            {
-                if (GlobSettings.Instance.gruppentaburnier.ElementAt(0).Name == Label.Text)
-                {
-                    Deletelist.Add(GlobSettings.Instance.gruppentaburnier.ElementAt(0));
-                    GlobSettings.Instance.gruppentaburnier.RemoveAt(0);
-                }
-                else
-                {
-                    break;
-                }
-            }
-            while (GlobSettings.Instance.gruppentaburnier2.Count > 0)
-            {
-                if (GlobSettings.Instance.gruppentaburnier2.ElementAt(0).Name == Label.Text)
-                {
-
-                    Deletelist.Add(GlobSettings.Instance.gruppentaburnier2.ElementAt(0));
-                    GlobSettings.Instance.gruppentaburnier2.RemoveAt(0);
-                }
-                else
-                {
-                    break;
-                }
-            }
-            GlobSettings.Instance.tournament.Spielplan.Remove(GlobSettings.Instance.tournament.Spielplan.Find(x => x.Name == Label.Text));
-            GlobSettings.Instance.tournament.ComputedRanking = GlobSettings.Instance.tournament.ComputeRanking();
-            GlobSettings.Instance.Save();
-
-            foreach (var team in Deletelist)
-            {
-                DeleteEntryteam(team.Name, team.deleteListe);
-            }
-
-            Deletetable();
-            Createtables();
-        }
-
-        public void DeleteEntryteam(string team, string teamdelete)
-        {
-            SQLiteConnection connection = GlobSettings.Instance.GetSQLiteDB();
-
-
-            connection.Delete<Models.gruppentaburnier>(team);
-
-
-
-
-            connection.Close();
-
-        }
-        void Deletetable()
-        {
-
-            try
-            {
-                SQLiteConnection connection = GlobSettings.Instance.GetSQLiteDB();
-
-                connection.DropTable<Models.gruppentaburnier>();
-
-                connection.Close();
-
-            }
-            catch { }
-
-
-
-
-
-        }
-        void Createtables()
-        {
-
-            try
-            {
-
-                SQLiteConnection connection = GlobSettings.Instance.GetSQLiteDB();
-
-
-
-                connection.CreateTable<Models.gruppentaburnier>();
-                connection.Close();
-            }
-            catch { }
-
-
-
-
-
-
+            tunier.Teams.Remove(tunier.Teams.First(x => x.Teamname == Label.Text));
+            StoreHelper.TunierSpeichern(tunier);
         }
         #region getArrayasList
 
         public void Getarraywithlist()
         {
-            if (GlobSettings.Instance.gruppentaburnier.Count == 0)
+            if (tunier.Teams.Count == 0)
             {
             }
             else
             {
 
 
-                string[] teams = GlobSettings.Instance.tournament.Einstellungenphase.Teams.ToArray();
+                Team[] teams = tunier.Teams.ToArray();
 
-                Teams.Terminliste player = new Teams.Terminliste();
-                for (int i = 0; i < teams.Length; ++i)
-                {
-                    GlobSettings.Instance.player = teams[i];
-                }
-
-
-                string[] stringList = teams;
+                ListTeamview.ItemsSource = teams;
 
 
 
@@ -262,7 +155,7 @@ namespace CompetitionmanagerMobile
         #endregion
         void Entry_Unfocused(object sender, FocusEventArgs e)
         {
-            KeyboardUntilitites.HideKeyboardAsync(this);
+            StoreHelper.TunierSpeichern(tunier);
 
         }
 
@@ -270,12 +163,116 @@ namespace CompetitionmanagerMobile
         {
             Entry LekTxt = sender as Entry;
             string test = LekTxt.Text;
-            DisplayAlert("Fehler", "test", "");
+            if (LekTxt.IsFocused && test != "" && tunier.Teams.Any(x => x != LekTxt.BindingContext && x.Teamname == test))
+            {
+                DisplayAlert(AppResources.Fail, AppResources.AlertDiffrentNames, AppResources.OKText);
+            }
         }
         void Closebttapped(System.Object sender, System.EventArgs e)
         {
             Navigation.PopModalAsync();
 
+        }
+
+        // Fewest teams for all against all: the number a new tournament starts with.
+        const int MindestTeams = 3;
+        AlleGegenAlleTunier tunier;
+        // The row of the team deleted last (ListTeamview scrolls there when the page shows again).
+        int i;
+
+        void InfosZeigen()
+        {
+            // One after the other: PopupInfo closes every open popup.
+            if (Application.Current.Properties.ContainsKey("InfoTournamentSettings"))
+            {
+                new PopupInfoSwipeTeams().Show();
+            }
+            else
+            {
+                PopupInfoTournamentSettings infoEinstellungen = new PopupInfoTournamentSettings();
+                infoEinstellungen.Disappearing += (sender, e) => new PopupInfoSwipeTeams().Show();
+                infoEinstellungen.Show();
+            }
+        }
+
+        void EinstellungenZeigen()
+        {
+            HinundRückCheck.IsChecked = tunier.HinundRück;
+            tbSpieleCount.Text = AppResources.SpieleCount + tunier.SpieleInsgesamt;
+            BindableLayout.SetItemsSource(lvWertung, tunier.WertungText);
+        }
+
+        void TVMain_SelectionChanged(object sender, Xamarin.CommunityToolkit.UI.Views.TabSelectionChangedEventArgs e)
+        {
+            ListTeamview.IsVisible = TVMain.SelectedIndex == 0;
+            GridSetting.IsVisible = TVMain.SelectedIndex == 1;
+        }
+
+        void ButtonTeamHinzu_Clicked(object sender, EventArgs e)
+        {
+            tunier.Teams.Add(new Team());
+            StoreHelper.TunierSpeichern(tunier);
+            Getarraywithlist();
+            EinstellungenZeigen();
+        }
+
+        void HinundRückCheck_CheckedChanged(object sender, CheckedChangedEventArgs e)
+        {
+            tunier.HinundRück = e.Value;
+            StoreHelper.TunierSpeichern(tunier);
+            EinstellungenZeigen();
+        }
+
+        async void btWertung_Clicked(object sender, EventArgs e)
+        {
+            await new PopupWertung(tunier).Show();
+            EinstellungenZeigen();
+        }
+
+        void btUp_Clicked(object sender, EventArgs e)
+        {
+            WertungVerschieben((sender as Label).AutomationId, -1);
+        }
+
+        void btDown_Clicked(object sender, EventArgs e)
+        {
+            WertungVerschieben((sender as Label).AutomationId, 1);
+        }
+
+        // The rows of ItemTemplateLoader: a criterion moves by one place; Punkte stays first (the model's Wertung keeps it there).
+        void WertungVerschieben(string text, int richtung)
+        {
+            int[] wertung = tunier.Wertung.Clone() as int[];
+            int alt = tunier.WertungText.IndexOf(text);
+            int neu = alt + richtung;
+            if (neu > 0 && neu < wertung.Length)
+            {
+                wertung[alt] = wertung[neu];
+                wertung[neu] = tunier.Wertung[alt];
+                tunier.Wertung = wertung;
+                StoreHelper.TunierSpeichern(tunier);
+            }
+            EinstellungenZeigen();
+        }
+
+        async void Turnierplanerstellen_Clicked(object sender, EventArgs e)
+        {
+            if (tunier.Teams.Count < MindestTeams)
+            {
+                await DisplayAlert(AppResources.Fail, AppResources.AlterMinTeamsAlleGegenAlle, AppResources.OKText);
+                return;
+            }
+            if (tunier.Teams.Any(x => string.IsNullOrWhiteSpace(x.Teamname)) || tunier.Teams.Select(x => x.Teamname).Distinct().Count() != tunier.Teams.Count)
+            {
+                await DisplayAlert(AppResources.Fail, AppResources.AlertDiffrentNames, AppResources.OKText);
+                return;
+            }
+            tunier.CreateGames();
+            tunier.ModusFinished = true;
+            StoreHelper.TunierSpeichern(tunier);
+
+            await Navigation.PopModalAsync();
+            await Navigation.PushModalAsync(new NavigationPage(new MehrereGruppenTurnierplan(tunier)) { BarBackgroundColor = (Color)Application.Current.Resources["TopbarBackground"], BarTextColor = (Color)Application.Current.Resources["TopbarForeground"] }, true);
         }
     }
 }

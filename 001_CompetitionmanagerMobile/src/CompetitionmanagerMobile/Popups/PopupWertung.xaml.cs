@@ -24,16 +24,16 @@ namespace CompetitionmanagerMobile
                     switch (intWertung)
                     {
                         case 0:
-                            WertungText.Add(Resources.AppResources.Punkte);
+                            WertungText.Add(CompetitionmanagerMobile.Resources.AppResources.Punkte);
                             break;
                         case 1:
-                            WertungText.Add(Resources.AppResources.PunktTorverhältnis);
+                            WertungText.Add(CompetitionmanagerMobile.Resources.AppResources.PunktTorverhältnis);
                             break;
                         case 2:
-                            WertungText.Add(Resources.AppResources.ErzieltePunkteTore);
+                            WertungText.Add(CompetitionmanagerMobile.Resources.AppResources.ErzieltePunkteTore);
                             break;
                         case 3:
-                            WertungText.Add(Resources.AppResources.DirekterVergleich);
+                            WertungText.Add(CompetitionmanagerMobile.Resources.AppResources.DirekterVergleich);
                             break;
                     }
                 }
@@ -49,28 +49,28 @@ namespace CompetitionmanagerMobile
                 OldWertung = (tunier as AlleGegenAlleTunier).Wertung.Clone() as int[];
                 cbSieg.SelectedItem = (tunier as AlleGegenAlleTunier).PunkteSieg.ToString();
                 cbNiederlage.SelectedItem = (tunier as AlleGegenAlleTunier).PunkteNiederlage.ToString();
-                cbUentschieden.SelectedItem = (tunier as AlleGegenAlleTunier).PunkteUnentschieden.ToString();
+                cbUentschieden.SelectedItem = (tunier as AlleGegenAlleTunier).PunkteUnentschieden.ToString(System.Globalization.CultureInfo.InvariantCulture);
             }
             else if (tunier.GetType() == typeof(EntscheidungsgruppeTunier))
             {
                 OldWertung = (tunier as EntscheidungsgruppeTunier).Wertung.Clone() as int[];
                 cbSieg.SelectedItem = (tunier as EntscheidungsgruppeTunier).PunkteSieg.ToString();
                 cbNiederlage.SelectedItem = (tunier as EntscheidungsgruppeTunier).PunkteNiederlage.ToString();
-                cbUentschieden.SelectedItem = (tunier as EntscheidungsgruppeTunier).PunkteUnentschieden.ToString();
+                cbUentschieden.SelectedItem = (tunier as EntscheidungsgruppeTunier).PunkteUnentschieden.ToString(System.Globalization.CultureInfo.InvariantCulture);
             }
             else if (tunier.GetType() == typeof(ZwischengruppenTunier))
             {
                 OldWertung = (tunier as ZwischengruppenTunier).Wertung.Clone() as int[];
                 cbSieg.SelectedItem = (tunier as ZwischengruppenTunier).PunkteSieg.ToString();
                 cbNiederlage.SelectedItem = (tunier as ZwischengruppenTunier).PunkteNiederlage.ToString();
-                cbUentschieden.SelectedItem = (tunier as ZwischengruppenTunier).PunkteUnentschieden.ToString();
+                cbUentschieden.SelectedItem = (tunier as ZwischengruppenTunier).PunkteUnentschieden.ToString(System.Globalization.CultureInfo.InvariantCulture);
             }
             else if (tunier.GetType() == typeof(GruppenKOTunier))
             {
                 OldWertung = (tunier as GruppenKOTunier).Wertung.Clone() as int[];
                 cbSieg.SelectedItem = (tunier as GruppenKOTunier).PunkteSieg.ToString();
                 cbNiederlage.SelectedItem = (tunier as GruppenKOTunier).PunkteNiederlage.ToString();
-                cbUentschieden.SelectedItem = (tunier as GruppenKOTunier).PunkteUnentschieden.ToString();
+                cbUentschieden.SelectedItem = (tunier as GruppenKOTunier).PunkteUnentschieden.ToString(System.Globalization.CultureInfo.InvariantCulture);
             }
             BindableLayout.SetItemsSource(lvWertung, WertungText);
             this.Closed += PopupWertung_Closed;
@@ -110,7 +110,7 @@ namespace CompetitionmanagerMobile
         {
             int intOld = this.WertungText.IndexOf((sender as Label).AutomationId);
             int newValue = this.OldWertung[intOld];
-            if(intOld != 0)
+            if(intOld > 1)
             {
                 this.OldWertung[intOld] = this.OldWertung[intOld - 1];
                 this.OldWertung[intOld - 1] = newValue;
@@ -130,28 +130,28 @@ namespace CompetitionmanagerMobile
             {
                 (tunier as AlleGegenAlleTunier).Wertung = this.OldWertung;
                 (tunier as AlleGegenAlleTunier).PunkteSieg = Convert.ToDouble(cbSieg.SelectedItem);
-                (tunier as AlleGegenAlleTunier).PunkteUnentschieden = Convert.ToDouble(cbUentschieden.SelectedItem);
+                (tunier as AlleGegenAlleTunier).PunkteUnentschieden = Convert.ToDouble(cbUentschieden.SelectedItem, System.Globalization.CultureInfo.InvariantCulture);
                 (tunier as AlleGegenAlleTunier).PunkteNiederlage = Convert.ToDouble(cbNiederlage.SelectedItem);
             }
             else if (tunier.GetType() == typeof(EntscheidungsgruppeTunier))
             {
                 (tunier as EntscheidungsgruppeTunier).Wertung = this.OldWertung;
                 (tunier as EntscheidungsgruppeTunier).PunkteSieg = Convert.ToDouble(cbSieg.SelectedItem);
-                (tunier as EntscheidungsgruppeTunier).PunkteUnentschieden = Convert.ToDouble(cbUentschieden.SelectedItem);
+                (tunier as EntscheidungsgruppeTunier).PunkteUnentschieden = Convert.ToDouble(cbUentschieden.SelectedItem, System.Globalization.CultureInfo.InvariantCulture);
                 (tunier as EntscheidungsgruppeTunier).PunkteNiederlage = Convert.ToDouble(cbNiederlage.SelectedItem);
             }
             else if(tunier.GetType() == typeof(ZwischengruppenTunier))
             {
                 (tunier as ZwischengruppenTunier).Wertung = this.OldWertung;
                 (tunier as ZwischengruppenTunier).PunkteSieg = Convert.ToDouble(cbSieg.SelectedItem);
-                (tunier as ZwischengruppenTunier).PunkteUnentschieden = Convert.ToDouble(cbUentschieden.SelectedItem);
+                (tunier as ZwischengruppenTunier).PunkteUnentschieden = Convert.ToDouble(cbUentschieden.SelectedItem, System.Globalization.CultureInfo.InvariantCulture);
                 (tunier as ZwischengruppenTunier).PunkteNiederlage = Convert.ToDouble(cbNiederlage.SelectedItem);
             }
             else if(tunier.GetType() == typeof(GruppenKOTunier))
             {
                 (tunier as GruppenKOTunier).Wertung = this.OldWertung;
                 (tunier as GruppenKOTunier).PunkteSieg = Convert.ToDouble(cbSieg.SelectedItem);
-                (tunier as GruppenKOTunier).PunkteUnentschieden = Convert.ToDouble(cbUentschieden.SelectedItem);
+                (tunier as GruppenKOTunier).PunkteUnentschieden = Convert.ToDouble(cbUentschieden.SelectedItem, System.Globalization.CultureInfo.InvariantCulture);
                 (tunier as GruppenKOTunier).PunkteNiederlage = Convert.ToDouble(cbNiederlage.SelectedItem);
             }
             StoreHelper.TunierSpeichern(tunier);
