@@ -180,18 +180,26 @@ namespace CompetitionmanagerMobile
         // The row of the team deleted last (ListTeamview scrolls there when the page shows again).
         int i;
 
+        // One after the other (PopupInfo closes every open popup), each made only while it is to be shown (its timers start in its constructor).
         void InfosZeigen()
         {
-            // One after the other: PopupInfo closes every open popup.
             if (Application.Current.Properties.ContainsKey("InfoTournamentSettings"))
             {
-                new PopupInfoSwipeTeams().Show();
+                InfoSwipeTeamsZeigen();
             }
             else
             {
                 PopupInfoTournamentSettings infoEinstellungen = new PopupInfoTournamentSettings();
-                infoEinstellungen.Disappearing += (sender, e) => new PopupInfoSwipeTeams().Show();
+                infoEinstellungen.Disappearing += (sender, e) => InfoSwipeTeamsZeigen();
                 infoEinstellungen.Show();
+            }
+        }
+
+        void InfoSwipeTeamsZeigen()
+        {
+            if (!Application.Current.Properties.ContainsKey("InfoSwipeTeams"))
+            {
+                new PopupInfoSwipeTeams().Show();
             }
         }
 
