@@ -68,6 +68,7 @@ namespace Xamarin.Forms.Internals
                 {
                     try
                     {
+                        Interlocked.Exchange(ref lastWork, clock.ElapsedMilliseconds);
                         action();
                     }
                     catch (Exception e)
@@ -125,6 +126,10 @@ namespace Xamarin.Forms.Internals
         /// <summary>Waits until the loop has had nothing to do for quietMs (Device timers due within that time count as work), at most maxMs.</summary>
         public void WaitIdle(int quietMs = 30, int maxMs = 3000)
         {
+            if (IsUiThread)
+            {
+                return;
+            }
             var total = Stopwatch.StartNew();
             while (total.ElapsedMilliseconds < maxMs)
             {
@@ -180,6 +185,7 @@ namespace Xamarin.Forms.Internals
         void Execute(Action action)
         {
             Interlocked.Exchange(ref busy, 1);
+            long start = clock.ElapsedMilliseconds;
             try
             {
                 action();
@@ -194,7 +200,11 @@ namespace Xamarin.Forms.Internals
             }
             finally
             {
-                Interlocked.Exchange(ref lastWork, clock.ElapsedMilliseconds);
+                // A wait loop's quick check (await Task.Delay(5) until a popup closes) is not work; anything longer is.
+                if (clock.ElapsedMilliseconds - start >= 1)
+                {
+                    Interlocked.Exchange(ref lastWork, clock.ElapsedMilliseconds);
+                }
                 Interlocked.Exchange(ref busy, 0);
             }
         }

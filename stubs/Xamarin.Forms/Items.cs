@@ -237,6 +237,7 @@ namespace Xamarin.Forms
     public enum ListViewCachingStrategy { RetainElement, RecycleElement, RecycleElementAndDataTemplate }
     public enum ListViewSelectionMode { None, Single }
     public enum SeparatorVisibility { Default, None }
+    public enum ScrollToPosition { MakeVisible, Start, Center, End }
 
     public class SelectedItemChangedEventArgs : EventArgs
     {
@@ -317,6 +318,11 @@ namespace Xamarin.Forms
         }
 
         public bool IsPullToRefreshEnabled { get; set; }
+
+        /// <summary>Brings the item's row into view: the device shows every row, so nothing moves.</summary>
+        public void ScrollTo(object item, ScrollToPosition position, bool animated)
+        {
+        }
     }
 
     public enum SelectionMode { None, Single, Multiple }
