@@ -19,11 +19,6 @@ namespace CompetitionmanagerMobile
         public NurKOPhasePage(KOTunier tunier) => throw new NotImplementedException("#7");
     }
 
-    public partial class GruppenKOPage : ContentPage
-    {
-        public GruppenKOPage(GruppenKOTunier tunier) => throw new NotImplementedException("#8");
-    }
-
     public partial class EntscheidungsgruppePage : ContentPage
     {
         public EntscheidungsgruppePage(EntscheidungsgruppeTunier tunier) => throw new NotImplementedException("#9");

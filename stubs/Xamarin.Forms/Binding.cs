@@ -177,6 +177,8 @@ namespace Xamarin.Forms
             leaf = null;
             string path = binding.Path ?? ".";
             string[] parts = path == "." || path == "" ? new string[0] : path.Split('.');
+            // Without a source (no context yet, or a step of the path missing) the target takes its default: no converter runs.
+            bool resolved = current != null;
             for (int i = 0; i < parts.Length && current != null; i++)
             {
                 if (Mode != BindingMode.OneTime && current is INotifyPropertyChanged notifying)
@@ -188,18 +190,20 @@ namespace Xamarin.Forms
                 if (info == null)
                 {
                     current = null;
+                    resolved = false;
                     break;
                 }
                 leafOwner = current;
                 leaf = info;
                 current = info.GetValue(current);
+                resolved = current != null || i == parts.Length - 1;
             }
             if (Mode == BindingMode.OneWayToSource)
             {
                 return;
             }
             object value = current;
-            if (binding.Converter != null)
+            if (binding.Converter != null && resolved)
             {
                 value = binding.Converter.Convert(value, Property.ReturnType, binding.ConverterParameter, CultureInfo.CurrentUICulture);
             }

@@ -1,3 +1,4 @@
+using System;
 using CompetitionmanagerMobile.Resources;
 using Newtonsoft.Json;
 using Xamarin.Forms;
@@ -10,8 +11,9 @@ namespace CompetitionmanagerMobile
 {
     public partial class GruppenKOPage : ContentPage
     {
-        public GruppenKOPage()
+        public GruppenKOPage(GruppenKOTunier tunier)
         {
+            this.tunier = tunier;
             InitializeComponent();
         }
 
@@ -48,5 +50,74 @@ namespace CompetitionmanagerMobile
             });
         }
 
+        private void TapGestureRecognizer_Tapped(object sender, EventArgs e)
+        {
+            einstellungen.GruppeWählen((sender as Label).BindingContext as Gruppe);
+        }
+
+        private void btDeleteGroup_Clicked(object sender, EventArgs e)
+        {
+            einstellungen.GruppeLöschen((sender as IconButton).BindingContext as Gruppe);
+        }
+
+        private void btGruppeHinzu_Clicked(object sender, EventArgs e)
+        {
+            einstellungen.GruppeHinzu();
+        }
+
+        private void btDelete_Clicked(object sender, EventArgs e)
+        {
+            einstellungen.TeamLöschen((sender as Element).BindingContext as Team);
+        }
+
+        private void Entry_TextChanged(object sender, TextChangedEventArgs e)
+        {
+            einstellungen.NameGeändert(sender as Entry);
+        }
+
+        private void Entry_Unfocused(object sender, FocusEventArgs e)
+        {
+            einstellungen.NameVerlassen(sender as Entry);
+        }
+
+        private void btUp_Clicked(object sender, EventArgs e)
+        {
+            einstellungen.KriteriumVerschieben((sender as Label).AutomationId, -1);
+        }
+
+        private void btDown_Clicked(object sender, EventArgs e)
+        {
+            einstellungen.KriteriumVerschieben((sender as Label).AutomationId, 1);
+        }
+
+        /// <summary>
+        /// Wie viele je Gruppe weiterkommen und wie viele der Nächstplatzierten dazu: nur so, dass die erste K.-o.-Runde aufgeht.
+        /// </summary>
+        private void Reload_Weiterkommen()
+        {
+            int gruppen = tunier.Gruppen.Count;
+            tunier.TeamsWeiterkommen = einstellungen.Auswahl(cbTeamsWeiter, Gruppeneinstellungen.TeamsWeiter(gruppen, 32 / gruppen), tunier.TeamsWeiterkommen);
+            tunier.TeamsWeiterkommenDazu = einstellungen.Auswahl(cbTeamsWeiterDazu, Gruppeneinstellungen.TeamsDazu(gruppen, tunier.TeamsWeiterkommen, 32 / gruppen), tunier.TeamsWeiterkommenDazu);
+            tbTeamsCount.Text = AppResources.TeamsCount + tunier.TeamsGesamt;
+            tbTeamsKOCount.Text = AppResources.TeamsKOCount + (gruppen * tunier.TeamsWeiterkommen + tunier.TeamsWeiterkommenDazu);
+        }
+
+        private void cbTeamsWeiter_SelectedIndexChanged(object sender, EventArgs e)
+        {
+            if (einstellungen.Laden)
+            {
+                return;
+            }
+            tunier.TeamsWeiterkommen = Convert.ToInt32(cbTeamsWeiter.SelectedItem);
+            tunier.TeamsWeiterkommenDazu = Convert.ToInt32(cbTeamsWeiterDazu.SelectedItem);
+            Reload_Weiterkommen();
+            StoreHelper.TunierSpeichern(tunier);
+        }
+
+        private void cbHinRück_CheckedChanged(object sender, CheckedChangedEventArgs e)
+        {
+            tunier.HinundRück = cbHinRück.IsChecked;
+            StoreHelper.TunierSpeichern(tunier);
+        }
     }
 }

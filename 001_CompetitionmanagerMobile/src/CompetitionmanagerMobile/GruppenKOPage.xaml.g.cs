@@ -1,0 +1,73 @@
+using CompetitionmanagerMobile.Resources;
+using Xamarin.Forms;
+
+namespace CompetitionmanagerMobile
+{
+    // No .xaml holds this page's layout: the plainest one that holds what the code names, built with the group pages' shared parts.
+    public partial class GruppenKOPage : ContentPage
+    {
+        private GruppenKOTunier tunier;
+        private Gruppeneinstellungen einstellungen;
+        private Label tbTeamsCount;
+        private Label tbTeamsKOCount;
+        private Picker cbTeamsWeiter;
+        private Picker cbTeamsWeiterDazu;
+        private CheckBox cbHinRück;
+
+        private void InitializeComponent()
+        {
+            einstellungen = new Gruppeneinstellungen(this, tunier, tunier.Gruppen)
+            {
+                Wertung = () => tunier.Wertung,
+                WertungSetzen = x => tunier.Wertung = x,
+                WertungText = () => tunier.WertungText,
+                Punkte = () => new[] { tunier.PunkteSieg, tunier.PunkteUnentschieden, tunier.PunkteNiederlage },
+                PunkteSetzen = x =>
+                {
+                    tunier.PunkteSieg = x[0];
+                    tunier.PunkteUnentschieden = x[1];
+                    tunier.PunkteNiederlage = x[2];
+                },
+                CreateGames = tunier.CreateGames,
+                Neuberechnen = Reload_Weiterkommen
+            };
+
+            tbTeamsCount = Gruppeneinstellungen.Anzeige();
+            tbTeamsKOCount = Gruppeneinstellungen.Anzeige();
+            cbTeamsWeiter = new Picker { StyleId = "cbTeamsWeiter" };
+            cbTeamsWeiter.SelectedIndexChanged += cbTeamsWeiter_SelectedIndexChanged;
+            cbTeamsWeiterDazu = new Picker { StyleId = "cbTeamsWeiterDazu" };
+            cbTeamsWeiterDazu.SelectedIndexChanged += cbTeamsWeiter_SelectedIndexChanged;
+            cbHinRück = new CheckBox { IsChecked = tunier.HinundRück };
+            cbHinRück.CheckedChanged += cbHinRück_CheckedChanged;
+            StackLayout settings = new StackLayout
+            {
+                Children =
+                {
+                    tbTeamsCount,
+                    tbTeamsKOCount,
+                    Gruppeneinstellungen.Überschrift(AppResources.TeamsWeiterkommenCB_Header),
+                    Gruppeneinstellungen.Zeile(AppResources.WeiterkommenProGruppe, cbTeamsWeiter),
+                    new StackLayout
+                    {
+                        Orientation = StackOrientation.Horizontal,
+                        Children = { Gruppeneinstellungen.Anzeige(AppResources.WeiterkommenDazu1), cbTeamsWeiterDazu, Gruppeneinstellungen.Anzeige(AppResources.WeiterkommenDazu2) }
+                    },
+                    Gruppeneinstellungen.Zeile(AppResources.HinRückVorrunde_Content, cbHinRück)
+                }
+            };
+
+            el teamLoader = new el { root = this };
+            DataTemplate teamTemplate = new DataTemplate(teamLoader.LoadDataTemplate);
+            Content = einstellungen.Aufbauen(CreateListIconTemplate(), CreateSettingsIconTemplate(), LoadDataTemplate(), teamTemplate, CreateCriteriaTemplate(),
+                btGruppeHinzu_Clicked, settings, einstellungen.HinzuKnopf());
+            teamLoader.parentValues = new object[] { teamTemplate, einstellungen.LVTeams, Content, this };
+        }
+
+        private sealed partial class el
+        {
+            internal object[] parentValues;
+            internal GruppenKOPage root;
+        }
+    }
+}
