@@ -19,11 +19,6 @@ namespace CompetitionmanagerMobile
         public NurKOPhasePage(KOTunier tunier) => throw new NotImplementedException("#7");
     }
 
-    public partial class EntscheidungsgruppePage : ContentPage
-    {
-        public EntscheidungsgruppePage(EntscheidungsgruppeTunier tunier) => throw new NotImplementedException("#9");
-    }
-
     public partial class ZwischengruppenTurnierPage : ContentPage
     {
         public ZwischengruppenTurnierPage(ZwischengruppenTunier tunier) => throw new NotImplementedException("#10");

@@ -17,7 +17,7 @@ namespace CompetitionmanagerMobile
                 Triggers = {
                     new DataTrigger(typeof(Label))
                     {
-                        Binding = new Binding("Holder"),
+                        Binding = new Binding("."),
                         Value = AppResources.Punkte,
                         Setters = {
                             new Setter
@@ -33,7 +33,7 @@ namespace CompetitionmanagerMobile
                 BackgroundColor = Color.Transparent
             };
             btUp.Clicked += btUp_Clicked;
-            btUp.SetBinding(Element.AutomationIdProperty, "ModificationLeft");
+            btUp.SetBinding(Element.AutomationIdProperty, ".");
             btUp.SetAppThemeColor(Label.TextColorProperty, (Color)Application.Current.Resources["LightForeground"], (Color)Application.Current.Resources["DarkForeground"]);
             Grid.SetColumn(btUp, 1);
 
@@ -47,7 +47,7 @@ namespace CompetitionmanagerMobile
                 {
                     new DataTrigger(typeof(Label))
                     {
-                        Binding = new Binding("Holder"),
+                        Binding = new Binding("."),
                         Value = AppResources.Punkte,
                         Setters = {
                             new Setter
@@ -63,7 +63,7 @@ namespace CompetitionmanagerMobile
                 BackgroundColor = Color.Transparent
             };
             btDown.Clicked += btDown_Clicked;
-            btDown.SetBinding(Element.AutomationIdProperty, "ModificationRight");
+            btDown.SetBinding(Element.AutomationIdProperty, ".");
             btDown.SetAppThemeColor(Label.TextColorProperty, (Color)Application.Current.Resources["LightForeground"], (Color)Application.Current.Resources["DarkForeground"]);
             Grid.SetColumn(btDown, 2);
 
@@ -74,7 +74,7 @@ namespace CompetitionmanagerMobile
                 FontSize = 20
             };
             label.SetAppThemeColor(Label.TextColorProperty, (Color)Application.Current.Resources["LightForeground"], (Color)Application.Current.Resources["DarkForeground"]);
-            label.SetBinding(Label.TextProperty, "Points");
+            label.SetBinding(Label.TextProperty, ".");
 
             return new Grid
             {

@@ -1,3 +1,6 @@
+using System;
+using System.Linq;
+using CompetitionmanagerMobile.Resources;
 using Xamarin.Forms;
 using Xamarin.Forms.Shapes;
 
@@ -5,8 +8,9 @@ namespace CompetitionmanagerMobile
 {
     public partial class EntscheidungsgruppePage : ContentPage
     {
-        public EntscheidungsgruppePage()
+        public EntscheidungsgruppePage(EntscheidungsgruppeTunier tunier)
         {
+            this.tunier = tunier;
             InitializeComponent();
         }
 
@@ -74,6 +78,80 @@ namespace CompetitionmanagerMobile
             grid.Children.Add(selectionMarker);
 
             return grid;
+        }
+
+        private void TapGestureRecognizer_Tapped(object sender, EventArgs e)
+        {
+            einstellungen.GruppeWählen((sender as Label).BindingContext as Gruppe);
+        }
+
+        private void btDeleteGroup_Clicked(object sender, EventArgs e)
+        {
+            einstellungen.GruppeLöschen((sender as IconButton).BindingContext as Gruppe);
+        }
+
+        private void btGruppeHinzu_Clicked(object sender, EventArgs e)
+        {
+            einstellungen.GruppeHinzu();
+        }
+
+        private void btDelete_Clicked(object sender, EventArgs e)
+        {
+            einstellungen.TeamLöschen((sender as Element).BindingContext as Team);
+        }
+
+        private void Entry_TextChanged(object sender, TextChangedEventArgs e)
+        {
+            einstellungen.NameGeändert(sender as Entry);
+        }
+
+        private void Entry_Unfocused(object sender, FocusEventArgs e)
+        {
+            einstellungen.NameVerlassen(sender as Entry);
+        }
+
+        private void btUp_Clicked(object sender, EventArgs e)
+        {
+            einstellungen.KriteriumVerschieben((sender as Label).AutomationId, -1);
+        }
+
+        private void btDown_Clicked(object sender, EventArgs e)
+        {
+            einstellungen.KriteriumVerschieben((sender as Label).AutomationId, 1);
+        }
+
+        /// <summary>
+        /// Wie viele je Gruppe in die Entscheidungsgruppe kommen, und die Zahlen.
+        /// </summary>
+        private void Reload_Weiterkommen()
+        {
+            tunier.TeamsWeiterkommen = einstellungen.Auswahl(cbTeamsWeiter, Enumerable.Range(1, 5).ToList(), tunier.TeamsWeiterkommen);
+            tbTeamsCount.Text = AppResources.TeamsCount + tunier.TeamsGesamt;
+            tbTeamsEGCount.Text = AppResources.TeamsinEntscheidungsgruppe + ": " + tunier.Gruppen.Count * tunier.TeamsWeiterkommen;
+        }
+
+        private void cbTeamsWeiter_SelectedIndexChanged(object sender, EventArgs e)
+        {
+            if (einstellungen.Laden)
+            {
+                return;
+            }
+            tunier.TeamsWeiterkommen = Convert.ToInt32(cbTeamsWeiter.SelectedItem);
+            Reload_Weiterkommen();
+            StoreHelper.TunierSpeichern(tunier);
+        }
+
+        private void switchSpieleEntscheidungsgruppe_Toggled(object sender, ToggledEventArgs e)
+        {
+            tunier.AlleGegenAlleEG = switchSpieleEntscheidungsgruppe.IsToggled;
+            lbSpieleEntscheidungsgruppe.Text = tunier.AlleGegenAlleEG ? AppResources.SwitchSpieleEnscheidungsgruppe_OnContent : AppResources.SwitchSpieleEnscheidungsgruppe_OffContent;
+            StoreHelper.TunierSpeichern(tunier);
+        }
+
+        private void cbHinRück_CheckedChanged(object sender, CheckedChangedEventArgs e)
+        {
+            tunier.HinundRück = cbHinRück.IsChecked;
+            StoreHelper.TunierSpeichern(tunier);
         }
     }
 }
