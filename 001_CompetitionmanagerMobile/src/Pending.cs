@@ -19,11 +19,6 @@ namespace CompetitionmanagerMobile
         public NurKOPhasePage(KOTunier tunier) => throw new NotImplementedException("#7");
     }
 
-    public partial class ZwischengruppenTurnierPage : ContentPage
-    {
-        public ZwischengruppenTurnierPage(ZwischengruppenTunier tunier) => throw new NotImplementedException("#10");
-    }
-
     public partial class EinfacherPunktezählerPage : ContentPage
     {
         public EinfacherPunktezählerPage(PunktzählerTunier tunier) => throw new NotImplementedException("#11");

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Threading.Tasks;
-using MvvmHelpers;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using System.Runtime.CompilerServices;
@@ -14,36 +14,18 @@ namespace CompetitionmanagerMobile
 
        
         
-        public ObservableRangeCollection<string> BG2 { get; set; }
 
-        public ZwischengruppenTurnierPage()
+        public ZwischengruppenTurnierPage(ZwischengruppenTunier tunier)
         {
+            this.tunier = tunier;
             InitializeComponent();
-            this.BindingContext = this;
-            BG2 = new ObservableRangeCollection<string>();
             Device.BeginInvokeOnMainThread(async () =>
              {
-                 if (_Game.Runde == 0)
+                 if (tunier.ModusFinished == false)
                  {
                      this.btAddTeam.Clicked += BtAddTeam_Clicked;
                      this.btRemoveTeam.Clicked += BtRemoveTeam_Clicked;
-                     this.BG1 = new ObservableRangeCollection<SwipeView>();
-                     this.BG1.CollectionChanged += BC_CollectionChanged;
-                     if (_Game.Group2Teams + _Game.Group1Teams % 2 == 0)
-                     {
-                         this.btRemoveTeam.IsEnabled = true;
-                         this.btAddTeam.IsEnabled = false;
-                     }
-                     else
-                     {
-                         this.btRemoveTeam.IsEnabled = false;
-                         this.btAddTeam.IsEnabled = true;
-                     }
-                     this.lbTeamCount.Text = $"{_Game.Group2Teams + _Game.Group1Teams} Teams" ;
-                     DoBind();
-
-                     DoAddnewGuids();
-                  
+                     this.lbTeamCount.Text = $"{tunier.TeamsGesamt} Teams" ;
                  }
              });
         }
@@ -128,134 +110,26 @@ namespace CompetitionmanagerMobile
             return Application.Current.Resources[key];
         }
 
-        private void DoBind()
+        private void btDelete_Clicked(object sender, EventArgs e)
         {
-            BG1.Clear();
-            foreach (string Teamname in _Game.TeamnameGroup1)
-            {
-                List<SwipeItem> swipelist = new List<SwipeItem>();
-                SwipeItem sw = new SwipeItem() { BackgroundColor = Color.Red, Text = $"{CompetitionmanagerMobile.Resources.AppResources.Delete}", IconImageSource = Application.Current.RequestedTheme == OSAppTheme.Dark ? ImageSource.FromFile("Icondelete.png") : ImageSource.FromFile("IcondeleteD.png") };
-                sw.Invoked += Sw_Invoked;
-                swipelist.Add(sw);
-              
-                SwipeView swv = new SwipeView() { Content = BuildFrameForName(Teamname), Margin = 0, HeightRequest = 40, RightItems = new SwipeItems(swipelist), VerticalOptions = LayoutOptions.Center, BackgroundColor = Color.Transparent, Padding = new Thickness(5), IsClippedToBounds = true };
-                BG1.Add(swv);
-            }
+            einstellungen.TeamLöschen((sender as Element).BindingContext as Team);
         }
 
-        Guid SelectedGuid_Team2 = Guid.Empty;
-        private void Sw_Invoked(object sender, EventArgs e)
-        {
-            int index=-1;
-         
-
-            if (_Game.Group2Teams + _Game.Group1Teams % 2 == 0)
-            {
-                this.btRemoveTeam.IsEnabled = true;
-                this.btAddTeam.IsEnabled = false;
-            }
-            else
-            {
-                this.btRemoveTeam.IsEnabled = false;
-                this.btAddTeam.IsEnabled = true;
-            }
-            this.lbTeamCount.Text = $"{_Game.Group2Teams + _Game.Group1Teams} Teams";
-            if (sender is SwipeItem ssw)
-            {
-             
-                if (ssw.Parent is SwipeItems sw)
-                {
-                    if (sw.Parent is SwipeView sv)
-                    {
-
-
-                        if (sv.Content is Frame f)
-                        {
-                            if (f.Content is StackLayout s)
-                            {
-                                foreach (VisualElement v in s.Children)
-                                {
-                                    if (v is Entry en)
-                                    {
-                                        index = s.Children.IndexOf(en);
-                                    }
-                                }
-                            }
-                        }
-                    }
-                }
-            }
-        
-
-           
-            if (index != -1)
-            {
-                 BG1.Remove(BG1[index-1]);
-                _Game.TeamnameGroup1[index - 1] = "";
-            }
-            if (index!=-1)
-            {
-                DataService.InsertOrReplaceWithChildren(_Game);
-            }
-            else
-            {
-
-
-                if (_Game.NewGuidstoAdd.Count > 0)
-                {
-                    for (int i = 0; i <= _Game.NewGuidstoAdd.Count - 1; i++)
-                    {
-                        _Game.NewGuidstoAdd[i] = Guid.NewGuid();
-
-
-                    }
-                }
-            }
-        }
-
-
-       
-        public ObservableRangeCollection<SwipeView> BG1 { get; set; }
-       
         private void BtRemoveTeam_Clicked(object sender, EventArgs e)
         {
             if (Device.RuntimePlatform == Device.iOS)
             {
-                ButtonManage.ButtonIsEnabled(btRemoveTeam, false);
+                btRemoveTeam.IsEnabled = false;
                 Device.BeginInvokeOnMainThread(async () =>
                 {
                     await Task.Delay(600);
-                    ButtonManage.ButtonIsEnabled(btRemoveTeam, true);
+                    btRemoveTeam.IsEnabled = true;
                 });
             }
 
-            if (_Game.Group2Teams + _Game.Group1Teams > 2)
+            if (einstellungen.Gewählt.Teams.Count > 2)
             {
-                
-                    BG1.Remove(BG1[BG1.Count - 1]);
-
-                if (_Game.TeamnameGroup1.Count>2)
-                {
-                    _Game.TeamnameGroup1.Remove(_Game.TeamnameGroup1[_Game.TeamnameGroup1.Count - 1]);
-                }
-                else
-                {
-                    _Game.TeamnameGroup1[_Game.TeamnameGroup1.Count - 1] = "";
-                }
-                if (_Game.Group2Teams + _Game.Group1Teams % 2 == 0)
-                {
-                    this.btRemoveTeam.IsEnabled = true;
-                    this.btAddTeam.IsEnabled = false;
-                }
-                else
-                {
-                    this.btRemoveTeam.IsEnabled = false;
-                    this.btAddTeam.IsEnabled = true;
-                }
-                this.lbTeamCount.Text = $"{_Game.Group2Teams + _Game.Group1Teams} Teams" ;
-
-
-               
+                einstellungen.TeamLöschen(einstellungen.Gewählt.Teams.Last());
             }
         }
 
@@ -263,177 +137,22 @@ namespace CompetitionmanagerMobile
         {
             if (Device.RuntimePlatform == Device.iOS)
             {
-                ButtonManage.ButtonIsEnabled(btAddTeam, false);
+                btAddTeam.IsEnabled = false;
                 Device.BeginInvokeOnMainThread(async () =>
                 {
                     await Task.Delay(600);
-                    ButtonManage.ButtonIsEnabled(btAddTeam, true);
+                    btAddTeam.IsEnabled = true;
                 });
             }
 
-            if (_Game.Teams.Count == 0)
-            {
-                _Game.NewGuidstoAddGroup1.Add(Guid.NewGuid());
-                _Game.NewGuidstoAddGroup2.Add(Guid.NewGuid());
-                _Game.NewGuidstoAddGroup2.Add(Guid.NewGuid());
-            }
-            else
-            {
-
-                int Teamscount = (_Game.Group2Teams + _Game.Group1Teams) % 2;
-                if (Teamscount == 0)
-                {
-                    _Game.NewGuidstoAddGroup2.Add(Guid.NewGuid());
-                    _Game.NewGuidstoAddGroup2.Add(Guid.NewGuid());
-                }
-                if (Teamscount == 1)
-                {
-                    _Game.NewGuidstoAddGroup1.Add(Guid.NewGuid());
-
-                }
-
-            }
-
-
-            BG1.Add(new SwipeView() { Content = BuildFrameForName(""), Margin = 0, HeightRequest = 40, RightItems = new SwipeItems(new List<SwipeItem>() { new SwipeItem() { BackgroundColor = Color.Red, Text = $"{CompetitionmanagerMobile.Resources.AppResources.Delete}", IconImageSource = Application.Current.RequestedTheme == OSAppTheme.Dark ? ImageSource.FromFile("Icondelete.png") : ImageSource.FromFile("IcondeleteD.png") } }), VerticalOptions = LayoutOptions.Center, BackgroundColor = Color.Transparent, Padding = new Thickness(5), IsClippedToBounds = true });
-
-            if (_Game.Group2Teams + _Game.Group1Teams % 2 == 0)
-            {
-                this.btAddTeam.IsEnabled = false;
-            }
-            else
-            {
-                this.btAddTeam.IsEnabled = true;
-            }
-            this.lbTeamCount.Text = $"{_Game.Group2Teams + _Game.Group1Teams} Teams"  ;
-        }
-        
-       
-
-
-        private void BC_CollectionChanged(object sender, System.Collections.Specialized.NotifyCollectionChangedEventArgs e)
-        {
-          if(e.Action ==  System.Collections.Specialized.NotifyCollectionChangedAction.Add)
-            {
-                foreach(SwipeView sw in e.NewItems)
-                {
-                    if(sw.Content is Frame f)
-                    {
-                        if(f.Content is StackLayout s)
-                        {
-                            foreach (VisualElement ve in s.Children)
-                            {
-                                if (ve is Entry en)
-                                {
-                                    try
-                                    {
-                                        en.Focus();
-                                    }
-                                    catch { }
-                                }
-                            }
-                        }
-
-                        
-                    }
-                }
-            }
+            einstellungen.TeamHinzu();
         }
 
-     
-
-       
-
-        
-
-        private void DoAddnewGuids()
-        {
-            if (_Game.NewGuidstoAddGroup1.Count == 0 && _Game.NewGuidstoAddGroup2.Count == 0)
-            {
-                if (_Game.GetType() == typeof(Fussball))
-                {
-                    Fussball fs = (Fussball)_Game;
-              
-                    if (_Game.Group1Teams + _Game.Group2Teams< 32)
-                    {
-                        _Game.NewGuidstoAddGroup2.Add(Guid.NewGuid());
-                        _Game.NewGuidstoAddGroup2.Add(Guid.NewGuid());
-                        _Game.NewGuidstoAddGroup2.Add(Guid.NewGuid());
-                        _Game.NewGuidstoAddGroup2.Add(Guid.NewGuid());
-                    }else if (_Game.Group1Teams + _Game.Group2Teams < 42)
-                    {
-                        _Game.NewGuidstoAddGroup2.Add(Guid.NewGuid());
-                        _Game.NewGuidstoAddGroup2.Add(Guid.NewGuid());
-                    }
-                    else
-                    {
-                        _Game.NewGuidstoAddGroup2.Add(Guid.NewGuid());
-                    }
-                }
-            }
-
-            int AddGuids = (_Game.Group2Teams + _Game.Group1Teams) % 2;
-
-            if (_Game.NewGuidstoAddGroup1.Count > 0 || _Game.NewGuidstoAddGroup2.Count > 0)
-            {
-                if (_Game.Group2Teams + _Game.Group1Teams % 2 == 0)
-                {
-                    switch (AddGuids)
-                    {
-                        case (0):
-                            _Game.NewGuidstoAddGroup2.Add(Guid.NewGuid());
-                            _Game.NewGuidstoAddGroup2.Add(Guid.NewGuid());
-                            break;
-                        case (1):
-                            _Game.NewGuidstoAddGroup1.Add(Guid.NewGuid());
-                            break;
-                    }
-                }
-            }
-        }
-
-   
         private void Entry_TextChanged(object sender, TextChangedEventArgs e)
         {
             if (sender is Entry ent)
             {
-                if (ent.Parent is StackLayout s)
-                {
-                    if (s.Parent is SwipeView v)
-                    {
-                        if (v.Parent is ViewCell c)
-                        {
-                            if (c.Parent is StackLayout st)
-                            {
-                                if (st.Parent is StackLayout sts)
-                                {
-                                    if (sts.Parent is Grid ggg)
-                                    {
-
-                                        foreach (KeyValuePair<int, List<StackLayout>> kp in SP.GroupLists)
-                                        {
-                                            List<StackLayout> sl = kp.Value;
-                                            foreach (StackLayout stl in sl)
-                                            {
-
-                                                if (st == stl)
-                                                {
-                                                    int Fieldposition = sl.IndexOf(stl);
-                                                    _Game.TeamnameGroup1[Fieldposition] = ent.Text;
-
-                                                }
-
-                                            }
-                                        }
-
-
-
-                                    }
-                                }
-                            }
-                        }
-                    }
-                }
+                einstellungen.NameGeändert(ent);
             }
         }
 
@@ -441,45 +160,8 @@ namespace CompetitionmanagerMobile
         {
             if (sender is Entry ent)
             {
-                if (ent.Parent is StackLayout s)
-                {
-                    if (s.Parent is SwipeView v)
-                    {
-                        if (v.Parent is ViewCell c)
-                        {
-                            if (c.Parent is StackLayout st)
-                            {
-                                if (st.Parent is StackLayout sts)
-                                {
-                                    if (sts.Parent is Grid ggg)
-                                    {
-
-                                        foreach (KeyValuePair<int, List<StackLayout>> kp in SP.GroupLists)
-                                        {
-                                            List<StackLayout> sl = kp.Value;
-                                            foreach (StackLayout stl in sl)
-                                            {
-
-                                                if (st == stl)
-                                                {
-                                                   actindex= sl.Count;
-                                                   actSp = stl;
-                                                   SelectedGuid_Team2 = SP.GroupGuids[kp.Key];
-                                                }
-
-                                            }
-                                        }
-
-
-
-                                    }
-                                }
-                            }
-                        }
-                    }
-                }
+                einstellungen.NameVerlassen(ent);
             }
         }
-
-         }
+    }
 }

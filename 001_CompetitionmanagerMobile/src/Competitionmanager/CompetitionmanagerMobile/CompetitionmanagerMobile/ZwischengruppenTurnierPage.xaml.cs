@@ -18,122 +18,100 @@ namespace CompetitionmanagerMobile
 
         private void btDeleteGroup_Clicked(object sender, EventArgs e)
         {
-            GoogleAnalytics.Current.SendEvent("Settings", "DeleteGroup");
-            if (tunier.Gruppen.Count > 2)
-            {
-                UserDialogs.Instance.ShowLoading();
-                Gruppe gr = (sender as IconButton).BindingContext as Gruppe;
-                foreach (Gruppe g2 in tunier.Gruppen)
-                {
-                    g2.Selected = false;
-                }
-                tunier.Gruppen.Remove(gr);
-                tunier.Gruppen[0].Selected = true;
-                ChangelistViewSoource(tunier.Gruppen[0].Teams);
-                foreach (Gruppe g in tunier.Gruppen.OrderBy(x => x.GruppenID))
-                {
-                    if (tunier.Gruppen.Where(x => x.GruppenID == g.GruppenID - 1).Count() == 0 && g.GruppenID > 1)
-                    {
-                        g.GruppenID--;
-                    }
-                }
-                cbTeamsWeiter.Items.Clear();
-                for (int i = 1; i < 6; i++)
-                {
-                    if (i * tunier.Gruppen.Count >= 6)
-                    {
-                        string s = i.ToString();
-                        cbTeamsWeiter.Items.Add(i.ToString());
-                        if (i == tunier.TeamsWeiterkommen)
-                        {
-                            cbTeamsWeiter.SelectedItem = s;
-                        }
-                    }
-                }
-                if (cbTeamsWeiter.SelectedItem == null)
-                {
-                    cbTeamsWeiter.SelectedIndex = 0;
-                }
-                int TeamsWeiterkommen = tunier.ZwischengruppenCount * tunier.ZwischengruppeTeamsWeiterkommen + tunier.ZwischengruppeTeamsWeiterkommenDazu;
-                tbTeamsCount.Text = AppResources.TeamsCount + tunier.TeamsGesamt;
-                tbTeamsKOCount.Text = AppResources.TeamsKOCount + TeamsWeiterkommen;
-                tbTeamsHauptrundeCount.Text = AppResources.TeamsHauptrundeCount + tunier.TeamsWeiterkommen * tunier.Gruppen.Count;
-                StoreHelper.TunierSpeichern(tunier);
-                UserDialogs.Instance.HideLoading();
-            }
-
+            einstellungen.GruppeLöschen((sender as IconButton).BindingContext as Gruppe);
         }
 
-        private async void btGruppeHinzu_Clicked(object sender, EventArgs e)
+        private void btGruppeHinzu_Clicked(object sender, EventArgs e)
         {
-            if (tunier.Gruppen.Count < 16)
+            einstellungen.GruppeHinzu();
+        }
+
+        /// <summary>
+        /// Nach Änderungen an Gruppen und Teams: wer weiterkommt und die Zahlen.
+        /// </summary>
+        private void Neuberechnen()
+        {
+            Reload_Weiterkommen();
+            cbTeamsWeiter.Items.Clear();
+            for (int i = 1; i < 6; i++)
             {
-                GoogleAnalytics.Current.SendEvent("Settings", "AddGroup");
-                UserDialogs.Instance.ShowLoading();
-                Gruppe gruppe1 = new Gruppe();
-                gruppe1.GruppenID = tunier.Gruppen.Count + 1;
-                tunier.Gruppen.Add(gruppe1);
-                Reload_Weiterkommen();
-                int TeamsWeiterkommen = tunier.ZwischengruppenCount * tunier.ZwischengruppeTeamsWeiterkommen + tunier.ZwischengruppeTeamsWeiterkommenDazu;
-                tbTeamsCount.Text = AppResources.TeamsCount + tunier.TeamsGesamt;
-                tbTeamsKOCount.Text = AppResources.TeamsKOCount + TeamsWeiterkommen;
-                tbTeamsHauptrundeCount.Text = AppResources.TeamsHauptrundeCount + tunier.TeamsWeiterkommen * tunier.Gruppen.Count;
-                cbTeamsWeiter.Items.Clear();
-                for (int i = 1; i < 6; i++)
+                if (i * tunier.Gruppen.Count >= 6)
                 {
-                    if (i * tunier.Gruppen.Count >= 6)
+                    string s = i.ToString();
+                    cbTeamsWeiter.Items.Add(i.ToString());
+                    if (i == tunier.TeamsWeiterkommen)
                     {
-                        string s = i.ToString();
-                        cbTeamsWeiter.Items.Add(i.ToString());
-                        if (i == tunier.TeamsWeiterkommen)
-                        {
-                            cbTeamsWeiter.SelectedItem = s;
-                        }
+                        cbTeamsWeiter.SelectedItem = s;
                     }
                 }
-                if (cbTeamsWeiter.SelectedItem == null)
-                {
-                    cbTeamsWeiter.SelectedIndex = 0;
-                }
-
-                foreach (Gruppe g in tunier.Gruppen)
-                {
-                    g.Selected = false;
-                }
-                gruppe1.Selected = true;
-                ChangelistViewSoource(gruppe1.Teams);
-                StoreHelper.TunierSpeichern(tunier);
-                UserDialogs.Instance.HideLoading();
             }
-            else
+            if (cbTeamsWeiter.SelectedItem == null)
             {
-                await UserDialogs.Instance.AlertAsync(AppResources.AlertMaxGroups);
+                cbTeamsWeiter.SelectedIndex = 0;
             }
         }
 
-        private async void ChangelistViewSoource(ObservableCollection<Team> NewSource)
+        /// <summary>
+        /// Bietet neu an, wie viele Hauptrundengruppen es gibt und wie viele daraus (und von den Nächstplatzierten) in die
+        /// K.-o.-Runde kommen: nur so, dass die erste K.-o.-Runde aufgeht und keine Hauptrundengruppe zu klein ist. Dann die Zahlen.
+        /// </summary>
+        private void Reload_Weiterkommen()
         {
-            for (double d = 1; d > 0; d -= 0.1)
+            int teams = tunier.TeamsWeiterkommen * tunier.Gruppen.Count;
+            tunier.ZwischengruppenCount = einstellungen.Auswahl(cbZwischengruppen, Enumerable.Range(1, teams / 2).Where(x => Gruppeneinstellungen.TeamsWeiter(x, teams / x).Count > 0).ToList(), tunier.ZwischengruppenCount);
+            int höchstens = teams / tunier.ZwischengruppenCount;
+            tunier.ZwischengruppeTeamsWeiterkommen = einstellungen.Auswahl(cbZwischengruppeWeiter, Gruppeneinstellungen.TeamsWeiter(tunier.ZwischengruppenCount, höchstens), tunier.ZwischengruppeTeamsWeiterkommen);
+            tunier.ZwischengruppeTeamsWeiterkommenDazu = einstellungen.Auswahl(cbZwischengruppeWeiterDazu, Gruppeneinstellungen.TeamsDazu(tunier.ZwischengruppenCount, tunier.ZwischengruppeTeamsWeiterkommen, höchstens), tunier.ZwischengruppeTeamsWeiterkommenDazu);
+            int TeamsWeiterkommen = tunier.ZwischengruppenCount * tunier.ZwischengruppeTeamsWeiterkommen + tunier.ZwischengruppeTeamsWeiterkommenDazu;
+            tbTeamsCount.Text = AppResources.TeamsCount + tunier.TeamsGesamt;
+            tbTeamsKOCount.Text = AppResources.TeamsKOCount + TeamsWeiterkommen;
+            tbTeamsHauptrundeCount.Text = AppResources.TeamsHauptrundeCount + tunier.TeamsWeiterkommen * tunier.Gruppen.Count;
+            this.lbTeamCount.Text = $"{tunier.TeamsGesamt} Teams";
+        }
+
+        private void cbTeamsWeiter_SelectedIndexChanged(object sender, EventArgs e)
+        {
+            if (cbTeamsWeiter.SelectedItem == null)
             {
-                LVTeams.Opacity = d;
-                await Task.Delay(5);
+                return;
             }
-            LVTeams.ItemsSource = NewSource;
-            for (double d = 0; d <= 1; d += 0.1)
+            tunier.TeamsWeiterkommen = Convert.ToInt32(cbTeamsWeiter.SelectedItem);
+            Reload_Weiterkommen();
+            StoreHelper.TunierSpeichern(tunier);
+        }
+
+        private void cbHauptrunde_SelectedIndexChanged(object sender, EventArgs e)
+        {
+            if (einstellungen.Laden)
             {
-                LVTeams.Opacity = d;
-                await Task.Delay(5);
+                return;
             }
+            tunier.ZwischengruppenCount = Convert.ToInt32(cbZwischengruppen.SelectedItem);
+            tunier.ZwischengruppeTeamsWeiterkommen = Convert.ToInt32(cbZwischengruppeWeiter.SelectedItem);
+            tunier.ZwischengruppeTeamsWeiterkommenDazu = Convert.ToInt32(cbZwischengruppeWeiterDazu.SelectedItem);
+            Reload_Weiterkommen();
+            StoreHelper.TunierSpeichern(tunier);
+        }
+
+        private void cbHinRück_CheckedChanged(object sender, CheckedChangedEventArgs e)
+        {
+            tunier.HinundRück = cbHinRück.IsChecked;
+            StoreHelper.TunierSpeichern(tunier);
         }
 
         private void TapGestureRecognizer_Tapped(object sender, EventArgs e)
         {
-            foreach (Gruppe g in tunier.Gruppen.Where(x => (object)x != (object)((sender as Label).BindingContext as Gruppe)))
-            {
-                g.Selected = false;
-            }
-            ((sender as Label).BindingContext as Gruppe).Selected = true;
-            ChangelistViewSoource(((sender as Label).BindingContext as Gruppe).Teams);
+            einstellungen.GruppeWählen((sender as Label).BindingContext as Gruppe);
+        }
+
+        private void btUp_Clicked(object sender, EventArgs e)
+        {
+            einstellungen.KriteriumVerschieben((sender as Label).AutomationId, -1);
+        }
+
+        private void btDown_Clicked(object sender, EventArgs e)
+        {
+            einstellungen.KriteriumVerschieben((sender as Label).AutomationId, 1);
         }
 
         private void Switch_PropertyChanged(object sender, System.ComponentModel.PropertyChangedEventArgs e)
@@ -164,7 +142,7 @@ namespace CompetitionmanagerMobile
             GoogleAnalytics.Current.SendEvent("OwnAds", "TeamCreatorShowed");
             if (Device.RuntimePlatform == "iOS")
             {
-                if (AppResources.Turniere == "Turniere")
+                if (AppResources.Turniere != "Turniere")
                 {
                     Browser.OpenAsync("https://apps.apple.com/en-uk/app/random-team-creator/id1612843017");
                 }
