@@ -19,6 +19,7 @@ namespace CompetitionmanagerMobile
         {
             this.tunier = tunier;
             InitializeComponent();
+            this.BindingContext = this;
             Device.BeginInvokeOnMainThread(async () =>
              {
                  if (tunier.ModusFinished == false)
