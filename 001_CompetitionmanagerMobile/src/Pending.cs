@@ -8,19 +8,4 @@ namespace CompetitionmanagerMobile
     {
         public MehrereGruppenTurnierplan(Tunier tunier) => throw new NotImplementedException("#4");
     }
-
-    public partial class GruppenKOPage : ContentPage
-    {
-        public GruppenKOPage(GruppenKOTunier tunier) => throw new NotImplementedException("#8");
-    }
-
-    public partial class EntscheidungsgruppePage : ContentPage
-    {
-        public EntscheidungsgruppePage(EntscheidungsgruppeTunier tunier) => throw new NotImplementedException("#9");
-    }
-
-    public partial class ZwischengruppenTurnierPage : ContentPage
-    {
-        public ZwischengruppenTurnierPage(ZwischengruppenTunier tunier) => throw new NotImplementedException("#10");
-    }
 }
