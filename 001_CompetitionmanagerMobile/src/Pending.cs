@@ -4,11 +4,6 @@ using Xamarin.Forms;
 namespace CompetitionmanagerMobile
 {
     // The pages whose pieces stay out of the build (the list in the project file) until their issue joins them.
-    public partial class MehrereGruppenTurnierplan : ContentPage
-    {
-        public MehrereGruppenTurnierplan(Tunier tunier) => throw new NotImplementedException("#4");
-    }
-
     public partial class NurGruppenphasePage : ContentPage
     {
         public NurGruppenphasePage(AlleGegenAlleTunier tunier) => throw new NotImplementedException("#6");
@@ -37,5 +32,13 @@ namespace CompetitionmanagerMobile
     public partial class EinfacherPunktezählerPage : ContentPage
     {
         public EinfacherPunktezählerPage(PunktzählerTunier tunier) => throw new NotImplementedException("#11");
+    }
+
+    // Called from the schedule page's settings menu (#4); its pieces join with #6.
+    public partial class PopupWertung : Rg.Plugins.Popup.Pages.PopupPage
+    {
+        public PopupWertung(Tunier tunier) => throw new NotImplementedException("#6");
+
+        public System.Threading.Tasks.Task<string> Show() => throw new NotImplementedException("#6");
     }
 }

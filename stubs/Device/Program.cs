@@ -174,6 +174,7 @@ namespace Device
                 reported[name] = items.Count;
             }
             Since("browser opened", Xamarin.Essentials.Browser.Opened);
+            Since("share", Xamarin.Essentials.Share.Requests.Select(x => x.Title + ": " + x.Text.Trim().Replace(Environment.NewLine, " / ")).ToList());
             Since("ads", MarcTron.Plugin.MTAdmob.Requests);
             Since("analytics", Firebase.Analytics.FirebaseAnalytics.Events);
             Since("consent", Xamarin.Google.UserMesssagingPlatform.UserMessagingPlatform.Log);

@@ -177,6 +177,7 @@ namespace Xamarin.Forms
             leaf = null;
             string path = binding.Path ?? ".";
             string[] parts = path == "." || path == "" ? new string[0] : path.Split('.');
+            int read = 0;
             for (int i = 0; i < parts.Length && current != null; i++)
             {
                 if (Mode != BindingMode.OneTime && current is INotifyPropertyChanged notifying)
@@ -193,13 +194,15 @@ namespace Xamarin.Forms
                 leafOwner = current;
                 leaf = info;
                 current = info.GetValue(current);
+                read++;
             }
             if (Mode == BindingMode.OneWayToSource)
             {
                 return;
             }
             object value = current;
-            if (binding.Converter != null)
+            // As Xamarin.Forms: a path that cannot be read (no context yet) gives the default value without the converter.
+            if (binding.Converter != null && read == parts.Length)
             {
                 value = binding.Converter.Convert(value, Property.ReturnType, binding.ConverterParameter, CultureInfo.CurrentUICulture);
             }

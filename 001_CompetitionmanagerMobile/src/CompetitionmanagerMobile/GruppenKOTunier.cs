@@ -163,10 +163,15 @@ namespace CompetitionmanagerMobile
         {
             Gruppe help = Gruppen.OrderBy(x => x.Teams.Count).First();
             TunierHelper.SpielerHinzu(Name, help, HinundRück);
+            bool gespielt = help.Spiele[0].Ausgang != SpielAusgang.NichtGespielt;
             help.Spiele[0].SpielUnbeendet();
             ReloadGames(help.Spiele[0], false);
             help.Spiele[0].SpielBeendet();
             ReloadGames(help.Spiele[0], true);
+            if (!gespielt)
+            {
+                help.Spiele[0].SpielUnbeendet();
+            }
 
         }
         public void AlleTeamsPlatzieren()

@@ -213,11 +213,16 @@ namespace CompetitionmanagerMobile
 
             Gruppe Group = Gruppen.OrderBy(x => x.Teams.Count).First();
             TunierHelper.SpielerHinzu(Name, Group, HinundRück);
+            bool gespielt = Group.Spiele[0].Ausgang != SpielAusgang.NichtGespielt;
             Group.Spiele[0].SpielUnbeendet();
             // Spiele neuerstellung
             ReloadGames(Group.Spiele[0], false);
             Group.Spiele[0].SpielBeendet();
             ReloadGames(Group.Spiele[0], true);
+            if (!gespielt)
+            {
+                Group.Spiele[0].SpielUnbeendet();
+            }
 
         }
 

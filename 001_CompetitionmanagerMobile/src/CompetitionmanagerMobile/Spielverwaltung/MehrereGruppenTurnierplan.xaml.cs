@@ -66,7 +66,7 @@ namespace CompetitionmanagerMobile
                 zwischengruppenTunier = tunier as ZwischengruppenTunier;
             }
             InitializeComponent();
-
+            new PopupBackToSettings().Show();
         }
 
 
@@ -95,6 +95,7 @@ namespace CompetitionmanagerMobile
                     }
                     WerbungCounter = 0;
                 }
+                WerbungCounter++;
             }
 
             LVSpielplan.ItemsSource = SourceSpielpläne[0].Spielplan.ItemsSource;
@@ -113,7 +114,10 @@ namespace CompetitionmanagerMobile
                     (tunier as KOTunier).Spiele.ForEach(x => x.ADBannerGroup = false);
                     if ((Application.Current.Resources["Version"] as bool?) == true)
                     {
-                        (tunier as KOTunier).Finale2.Last().ADBannerGroup = true;
+                        if ((tunier as KOTunier).Finale2.Count > 0)
+                        {
+                            (tunier as KOTunier).Finale2.Last().ADBannerGroup = true;
+                        }
                         if ((tunier as KOTunier).Spiele.Count > 7)
                         {
                             (tunier as KOTunier).Finale8.Last().ADBannerGroup = true;

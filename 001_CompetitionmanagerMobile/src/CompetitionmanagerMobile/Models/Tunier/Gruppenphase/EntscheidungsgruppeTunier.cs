@@ -190,10 +190,15 @@ namespace CompetitionmanagerMobile
         {
             Gruppe addNewTeam = Gruppen.OrderBy(x => x.Teams.Count).First();
             TunierHelper.SpielerHinzu(Name, addNewTeam, HinundRück);
+            bool gespielt = addNewTeam.Spiele[0].Ausgang != SpielAusgang.NichtGespielt;
             addNewTeam.Spiele[0].SpielUnbeendet();
             ReloadGames(addNewTeam.Spiele[0], false);
             addNewTeam.Spiele[0].SpielBeendet();
             ReloadGames(addNewTeam.Spiele[0], true);
+            if (!gespielt)
+            {
+                addNewTeam.Spiele[0].SpielUnbeendet();
+            }
         }
         /// <summary>
         /// Alle Teams in Platzierung bringen.
