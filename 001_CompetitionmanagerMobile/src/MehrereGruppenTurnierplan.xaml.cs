@@ -91,7 +91,7 @@ namespace CompetitionmanagerMobile
             };
             Grid.SetColumn(timeSelection, 1);
 
-            PickerMinutes = CreateTimePicker(TextAlignment.End, 50, PickerMinutes_SelectedIndexChanged);
+            PickerMinutes = CreateTimePicker(TextAlignment.End, 49, PickerMinutes_SelectedIndexChanged);
             timeSelection.Children.Add(PickerMinutes);
             timeSelection.Children.Add(new Label
             {
@@ -100,7 +100,7 @@ namespace CompetitionmanagerMobile
                 TextColor = GetResource<Color>("TopbarForeground"),
                 Text = ":"
             });
-            PickerSeconds = CreateTimePicker(TextAlignment.Start, 60, PickerSeconds_SelectedIndexChanged);
+            PickerSeconds = CreateTimePicker(TextAlignment.Start, 59, PickerSeconds_SelectedIndexChanged);
             timeSelection.Children.Add(PickerSeconds);
             timerControls.Children.Add(timeSelection);
 
@@ -246,6 +246,7 @@ namespace CompetitionmanagerMobile
             {
                 picker.Items.Add(value.ToString("00", CultureInfo.InvariantCulture));
             }
+            picker.SelectedIndex = selectedIndex;
             return picker;
         }
 

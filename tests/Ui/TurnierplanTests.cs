@@ -339,5 +339,77 @@ namespace CompetitionmanagerMobile.Tests.Ui
                 Assert.Equal(new[] { "Final T1 - : - T2" }, Zeilen(phone));
             }
         }
+
+        private static string Uhr(Phone phone) => phone.Run(() =>
+            string.Join(":", Baum(Application.Current.TopPage).OfType<Picker>().Where(x => x.AutomationId == "TimePicker").Select(x => x.SelectedItem)));
+
+        private static void Timer(Phone phone, string glyph) => phone.Tap(phone.Find<IconButton>(x => x.Text == (string)Application.Current.Resources[glyph]));
+
+        [Fact]
+        public void Timer_EinstellenZaehltPausiertUndSetztZurueck()
+        {
+            using (Phone phone = Öffnen(KO(2)))
+            {
+                Grid leiste = phone.Find<Grid>(x => x.Children.Any(c => c is Grid g && g.Children.OfType<IconButton>().Any()));
+                Assert.False(leiste.IsVisible);
+                phone.Tap(phone.Toolbar("IconTimer"));
+                Assert.True(leiste.IsVisible);
+                Assert.Equal("10:00", Uhr(phone));
+
+                List<Picker> uhr = phone.FindAll<Picker>(x => x.AutomationId == "TimePicker");
+                phone.Pick(uhr[0], 58);
+                phone.Pick(uhr[1], 54);
+                Timer(phone, "IconPlay");
+                Xamarin.Forms.Shapes.Rectangle sperre = phone.Find<Xamarin.Forms.Shapes.Rectangle>(x => x.StrokeThickness == 0);
+                Assert.True(sperre.IsVisible);
+                UiLoop.Instance.AdvanceClock(System.TimeSpan.FromSeconds(3));
+                Timer(phone, "IconPause");
+                Assert.Equal("01:02", Uhr(phone));
+
+                // Held while paused; a pick while the countdown is under way does not set the time.
+                phone.Pick(uhr[0], 0);
+                UiLoop.Instance.AdvanceClock(System.TimeSpan.FromSeconds(5));
+                Timer(phone, "IconPlay");
+                UiLoop.Instance.AdvanceClock(System.TimeSpan.FromSeconds(2));
+                Timer(phone, "IconPause");
+                Assert.Equal("01:00", Uhr(phone));
+
+                Timer(phone, "IconReset");
+                Assert.Equal("01:05", Uhr(phone));
+                Assert.False(sperre.IsVisible);
+                UiLoop.Instance.AdvanceClock(System.TimeSpan.FromSeconds(2));
+                Assert.Equal("01:05", Uhr(phone));
+
+                phone.Tap(phone.Toolbar("IconTimer"));
+                Assert.False(leiste.IsVisible);
+            }
+        }
+
+        [Fact]
+        public void Timer_BeiNullTonUndHinweisBisZumZuruecksetzen()
+        {
+            using (Phone phone = Öffnen(KO(2)))
+            {
+                phone.Tap(phone.Toolbar("IconTimer"));
+                List<Picker> uhr = phone.FindAll<Picker>(x => x.AutomationId == "TimePicker");
+                phone.Pick(uhr[0], 59);
+                phone.Pick(uhr[1], 56);
+                MediaElement ton = phone.Find<MediaElement>();
+                Timer(phone, "IconPlay");
+                UiLoop.Instance.AdvanceClock(System.TimeSpan.FromSeconds(3));
+                Assert.Equal("00:00", Uhr(phone));
+                Assert.Equal(MediaElementState.Playing, ton.CurrentState);
+                Assert.Equal(AppResources.TimeoutInfo, phone.Dialog.Message);
+                phone.Answer("Ok");
+                Assert.False(phone.Find<IconButton>(x => x.Text == (string)Application.Current.Resources["IconPlay"]).IsVisible);
+
+                UiLoop.Instance.AdvanceClock(System.TimeSpan.FromSeconds(2));
+                Assert.Equal("00:00", Uhr(phone));
+                Assert.Equal(MediaElementState.Playing, ton.CurrentState);
+                Timer(phone, "IconReset");
+                Assert.Equal(MediaElementState.Stopped, ton.CurrentState);
+                Assert.Equal("00:03", Uhr(phone));
+            }
+        }
     }
 }

@@ -66,6 +66,7 @@ namespace CompetitionmanagerMobile
                 zwischengruppenTunier = tunier as ZwischengruppenTunier;
             }
             InitializeComponent();
+            UpdateTimer += MehrereGruppenTurnierplan_UpdateTimer;
             new PopupBackToSettings().Show();
         }
 
