@@ -112,30 +112,17 @@ namespace CompetitionmanagerMobile.Tests.Ui
         }
 
         /// <summary>
-        /// Start. Der Spielplan (MehrereGruppenTurnierplan, #4) fehlt diesem Zweig noch: sein Konstruktor meldet "#4" und
-        /// stört das Telefon; geprüft wird, was der Start vorher tut, dann schließt Schließen das Telefon.
+        /// Start: der Spielplan öffnet sich an Stelle der Einstellungen.
         /// </summary>
         public static void Starten(Phone phone)
         {
-            try
-            {
-                phone.Tap(phone.Find<Button>(x => x.Text == AppResources.Turnierplanerstellen_Content));
-            }
-            catch (AggregateException e) when (e.Flatten().InnerExceptions.Any(x => x.Message == "#4"))
-            {
-            }
+            phone.Tap(phone.Find<Button>(x => x.Text == AppResources.Turnierplanerstellen_Content));
+            Assert.IsType<MehrereGruppenTurnierplan>(phone.Top);
         }
 
         public static void Schließen(Phone phone)
         {
-            try
-            {
-                phone.Dispose();
-            }
-            catch (AggregateException e) when (e.Flatten().InnerExceptions.Any(x => x.Message == "#4"))
-            {
-                Directory.Delete(phone.Ordner, true);
-            }
+            phone.Dispose();
         }
     }
 

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
-using System.Reflection;
 using Acr.UserDialogs;
 using Rg.Plugins.Popup.Services;
 using CompetitionmanagerMobile.Resources;
@@ -239,17 +238,8 @@ namespace CompetitionmanagerMobile.Tests.Ui
                 Assert.False(Gespeichert(phone).ModusFinished);
 
                 Benennen(phone, "Alpha", "Beta", "Gamma");
-                try
-                {
-                    phone.Tap(start);
-                    Assert.IsType<MehrereGruppenTurnierplan>(phone.Top);
-                }
-                catch (AggregateException e) when (e.InnerExceptions.All(x => x is NotImplementedException && x.Message == "#4"))
-                {
-                    // The schedule page comes with #4: forget its placeholder's failure so the phone goes on.
-                    ((List<Exception>)typeof(Phone).GetField("fehler", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(phone)).Clear();
-                    Assert.IsType<MainPage>(phone.Top);
-                }
+                phone.Tap(start);
+                Assert.IsType<MehrereGruppenTurnierplan>(phone.Top);
                 AlleGegenAlleTunier tunier = Gespeichert(phone);
                 Assert.True(tunier.ModusFinished);
                 Assert.Equal(3, tunier.Hinrunde.Count);

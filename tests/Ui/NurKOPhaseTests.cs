@@ -131,14 +131,12 @@ namespace CompetitionmanagerMobile.Tests.Ui
 
                 phone.Tap(phone.Find<IconButton>());
                 phone.Answer("Hinzufügen", "B");
-                // The schedule page is #4's: until it is in, opening it fails with NotImplementedException("#4").
-                var fehler = Assert.Throws<AggregateException>(() => phone.Tap(weiter));
-                Assert.Equal("#4", fehler.InnerExceptions.Single().Message);
+                phone.Tap(weiter);
+                Assert.IsType<MehrereGruppenTurnierplan>(phone.Top);
                 KOTunier t = Gespeichert();
                 Assert.True(t.ModusFinished);
                 Assert.Equal("A", t.Finale.Single().TeamHeim.Teamname);
                 Assert.Equal("B", t.Finale.Single().TeamGast.Teamname);
-                Assert.Throws<AggregateException>(() => phone.Stop());
             }
         }
     }
