@@ -246,6 +246,13 @@ namespace CompetitionmanagerMobile.Tests.Ui
                 AlleGegenAlleTunier gespeichert = Gespeichert<AlleGegenAlleTunier>();
                 Assert.Equal(new[] { "A", "B", "C", "D" }, gespeichert.Teams.Select(x => x.Teamname));
                 Assert.Equal(12, gespeichert.Spiele.Count);
+
+                phone.Tap(phone.Toolbar("IconSettings"));
+                phone.Answer(AppResources.btEinstellungenWertung_Content);
+                Assert.IsType<PopupWertung>(phone.Popup);
+                phone.Tap(phone.Find<Button>(x => x.Text == AppResources.CDWertungÄndern_CloseButtonText));
+                phone.Until(() => PopupNavigation.Instance.PopupStack.Count == 0);
+                Assert.IsType<MehrereGruppenTurnierplan>(phone.Top);
             }
         }
 
@@ -262,6 +269,13 @@ namespace CompetitionmanagerMobile.Tests.Ui
                 phone.Answer(AppResources.CDSpielerHinzu_PrimaryButtonText, "T5");
                 Assert.Equal(4, Zeilen(phone).Count);
                 Assert.Equal(5, Gespeichert<KOTunier>().Teams.Count);
+
+                phone.Tap(phone.Toolbar("IconSettings"));
+                phone.Answer(AppResources.btEinstellungenSonstiges_Content);
+                Assert.Equal(AppResources.CDTurniermodusWarning, phone.Dialog.Message);
+                phone.Answer(AppResources.Fortfahren);
+                Assert.IsType<NurKOPhasePage>(phone.Top);
+                Assert.False(Gespeichert<KOTunier>().ModusFinished);
             }
         }
 
