@@ -423,13 +423,13 @@ namespace Xamarin.Forms
         internal void Transition(Action change)
         {
             Page before = TopContainer;
+            Page beforeTop = before is NavigationPage n1 ? n1.CurrentPage : before;
             change();
             if (!IsStarted)
             {
                 return;
             }
             Page after = TopContainer;
-            Page beforeTop = before is NavigationPage n1 ? n1.CurrentPage : before;
             if (before != after)
             {
                 before?.SendDisappearing();

@@ -133,6 +133,7 @@ namespace CompetitionmanagerMobile.Tests.Ui
                 phone.Answer("Hinzufügen", "B");
                 phone.Tap(weiter);
                 Assert.IsType<MehrereGruppenTurnierplan>(phone.Top);
+                Assert.Contains(phone.FindAll<ListView>(), x => x.ShownItems.Any(i => i.Item is Spiel));
                 KOTunier t = Gespeichert();
                 Assert.True(t.ModusFinished);
                 Assert.Equal("A", t.Finale.Single().TeamHeim.Teamname);
