@@ -111,7 +111,7 @@ namespace Device
 
         void Walk(Element element, int depth, bool active)
         {
-            if (element == null || (element is VisualElement visual && !visual.IsVisible))
+            if (element == null || (element is VisualElement visual && !visual.IsVisible) || InZeroColumn(element))
             {
                 return;
             }
@@ -205,6 +205,19 @@ namespace Device
                     Walk(child, depth + (element is Layout<View> || element is ContentView ? 0 : 1), active);
                 }
             }
+        }
+
+        /// <summary>A grid column of width 0 hides what stands in it.</summary>
+        static bool InZeroColumn(Element element)
+        {
+            if (!(element.Parent is Grid grid) || grid is DataGrid)
+            {
+                return false;
+            }
+            int column = Grid.GetColumn(element);
+            int span = (int)element.GetValue(Grid.ColumnSpanProperty);
+            return column < grid.ColumnDefinitions.Count && grid.ColumnDefinitions.Skip(column).Take(span)
+                .All(x => x.Width.GridUnitType == GridUnitType.Absolute && x.Width.Value == 0);
         }
 
         string CellText(View cell, bool active)
