@@ -1,6 +1,7 @@
 // The phone's stand-in: starts CompetitionmanagerMobile.Droid.MainActivity as Android does, shows the top screen as
 // text and reads one command a line from standard input:
 //   tap N | type N TEXT | pick N INDEX | toggle N | swipe N | back | quit, and the number of an answer to an open dialog.
+// back closes an open dialog, else a popup that may close by itself, else goes to the app.
 // The data folder is $CM_DATA (default ~/.local/share/CompetitionmanagerMobile); it becomes the app's LocalApplicationData.
 using System;
 using System.Collections.Generic;
@@ -92,7 +93,7 @@ namespace Device
                 }
                 else if (Rg.Plugins.Popup.Services.PopupNavigation.Instance.PopupStack.LastOrDefault() is PopupPage popup)
                 {
-                    if (!popup.SendBackButtonPressed())
+                    if (!popup.SendBackButtonPressed() && popup.CloseWhenBackgroundIsClicked)
                     {
                         Rg.Plugins.Popup.Services.PopupNavigation.Instance.RemovePageAsync(popup);
                     }
