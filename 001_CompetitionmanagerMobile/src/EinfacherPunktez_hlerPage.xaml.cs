@@ -13,7 +13,7 @@ namespace CompetitionmanagerMobile
     public partial class EinfacherPunktezählerPage : ContentPage
     {
         private readonly PunktzählerTunier tunier;
-        private string alterName;
+        private readonly Namensprüfung namen = new Namensprüfung();
 
         public EinfacherPunktezählerPage(PunktzählerTunier tunier)
         {
@@ -68,22 +68,12 @@ namespace CompetitionmanagerMobile
 
         private void Entry_TextChanged(object sender, TextChangedEventArgs e)
         {
-            if ((sender as Entry).IsFocused && alterName == null)
-            {
-                alterName = e.OldTextValue;
-            }
+            namen.Geändert(sender, e);
         }
 
         private async void Entry_Unfocused(object sender, FocusEventArgs e)
         {
-            Team team = (sender as Entry).BindingContext as Team;
-            string name = alterName;
-            alterName = null;
-            bool doppelt = name != null && tunier.TeamsSource.Count(x => x.Teamname == team.Teamname) > 1;
-            if (doppelt)
-            {
-                team.Teamname = name;
-            }
+            bool doppelt = namen.Verlassen(sender, tunier.TeamsSource);
             Speichern();
             if (doppelt)
             {

@@ -16,7 +16,7 @@ namespace CompetitionmanagerMobile
     {
         private static readonly Random zufall = new Random();
         private readonly KOTunier tunier;
-        private string alterName;
+        private readonly Namensprüfung namen = new Namensprüfung();
 
         public NurKOPhasePage(KOTunier tunier)
         {
@@ -172,22 +172,12 @@ namespace CompetitionmanagerMobile
 
         private void Entry_TextChanged(object sender, TextChangedEventArgs e)
         {
-            if ((sender as Entry).IsFocused && alterName == null)
-            {
-                alterName = e.OldTextValue;
-            }
+            namen.Geändert(sender, e);
         }
 
         private async void Entry_Unfocused(object sender, FocusEventArgs e)
         {
-            Team team = (sender as Entry).BindingContext as Team;
-            string name = alterName;
-            alterName = null;
-            bool doppelt = name != null && tunier.Teams.Count(x => x.Teamname == team.Teamname) > 1;
-            if (doppelt)
-            {
-                team.Teamname = name;
-            }
+            bool doppelt = namen.Verlassen(sender, tunier.Teams);
             Speichern();
             if (doppelt)
             {
