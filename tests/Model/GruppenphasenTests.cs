@@ -26,6 +26,19 @@ namespace CompetitionmanagerMobile.Tests.Model
             reload(Ergebnis(g.Spiele, x + "2", 1, x + "3", 0));
         }
 
+        // A1 gewinnt, A2 und A3 spielen 0:0: Gleichstand um Platz 2; die Wahl in der Tabelle setzt A3 vor A2, wie die Seite es tut.
+        private static void GleichstandWählen(Gruppe a, System.Func<Spiel, Gruppe> reload, System.Action<Gruppe> platzieren)
+        {
+            reload(Ergebnis(a.Spiele, "A1", 1, "A2", 0));
+            reload(Ergebnis(a.Spiele, "A1", 1, "A3", 0));
+            Spiel letztes = Ergebnis(a.Spiele, "A2", 0, "A3", 0);
+            Assert.Same(a, reload(letztes));
+            a.Teams.ToList().ForEach(x => x.WildcardSt = x.Teamname == "A1" ? "1" : x.Teamname == "A3" ? "2" : "3");
+            a.Wildcard = true;
+            platzieren(a);
+            reload(letztes);
+        }
+
         [Fact]
         public void GruppenKO_KomplettGespielteGruppe_SchicktIhreErstenInDieKORunde()
         {
@@ -79,6 +92,56 @@ namespace CompetitionmanagerMobile.Tests.Model
             }
             t.TeamsDazuWildcard(wildcards.Teams.ToList());
             Assert.Equal("B2", t.Finale2[0].NameGast);
+        }
+
+        [Fact]
+        public void GruppenKO_GewaehlteReihenfolge_GiltNurFuerIhrenSpielplan_GruppentabelleZaehltNurIhreSpiele()
+        {
+            GruppenKOTunier t = new GruppenKOTunier() { Gruppen = ZweiGruppen(), TeamsWeiterkommen = 2 };
+            t.CreateGames();
+            GleichstandWählen(t.Gruppen[0], s => t.ReloadGames(s, true), t.TeamsPlatzieren);
+            GruppeSpielen(t.Gruppen[1], s => t.ReloadGames(s, true));
+            Assert.Equal("A3", t.Finale2[1].NameGast);
+
+            // Die ganze Tabelle zählt das Halbfinale mit, die Tabelle der Gruppe nur ihre Spiele, mit den Punkten von jetzt.
+            Beenden(t.Finale2[0], 2, 0);
+            t.ReloadGames(t.Finale2[0], true);
+            t.AlleTeamsPlatzieren();
+            t.PunkteSieg = 2;
+            t.TeamsPlatzieren(t.Gruppen[0]);
+            Team a1 = t.Gruppen[0].Teams[0];
+            Assert.Equal("A1 2 2:0 4", string.Join(" ", a1.Teamname, a1.GespielteSpiele, a1.Torverhältnis, a1.Punkte));
+            Assert.Equal("1A1 2A3 3A2", Tabelle(t.Gruppen[0].Teams));
+
+            // Neu erstellt und ohne Gleichstand gespielt: A2 wird Zweiter.
+            t.CreateGames();
+            GruppeSpielen(t.Gruppen[0], s => t.ReloadGames(s, true));
+            Assert.Equal("A2", t.Finale2[1].NameGast);
+        }
+
+        [Fact]
+        public void EntscheidungsgruppeUndZwischengruppen_NeuerSpielplan_VergisstDieGewaehlteReihenfolge()
+        {
+            EntscheidungsgruppeTunier e = new EntscheidungsgruppeTunier() { Gruppen = ZweiGruppen(), TeamsWeiterkommen = 2 };
+            e.CreateGames();
+            GleichstandWählen(e.Gruppen[0], s => e.ReloadGames(s, true), e.TeamsPlatzieren);
+            Assert.Equal("A3", e.Entscheidungsgruppe.Teams[2].Teamname);
+            e.PunkteSieg = 2;
+            e.TeamsPlatzieren(e.Gruppen[0]);
+            Assert.Equal(4, e.Gruppen[0].Teams[0].Punkte);
+            e.CreateGames();
+            GruppeSpielen(e.Gruppen[0], s => e.ReloadGames(s, true));
+            Assert.Equal("A2", e.Entscheidungsgruppe.Teams[2].Teamname);
+
+            ZwischengruppenTunier z = new ZwischengruppenTunier() { Gruppen = ZweiGruppen(), TeamsWeiterkommen = 2, ZwischengruppeTeamsWeiterkommen = 2 };
+            z.CreateGames();
+            GleichstandWählen(z.Gruppen[0], s => z.ReloadGames(s, true), z.TeamsPlatzieren);
+            z.PunkteSieg = 2;
+            z.TeamsPlatzieren(z.Gruppen[0]);
+            Assert.Equal(4, z.Gruppen[0].Teams[0].Punkte);
+            z.CreateGames();
+            GruppeSpielen(z.Gruppen[0], s => z.ReloadGames(s, true));
+            Assert.Equal(new[] { "A1", "A2" }, z.Zwischengruppen.Single().Teams.Select(x => x.Teamname).Where(x => x.StartsWith("A")).OrderBy(x => x));
         }
 
         [Fact]

@@ -291,6 +291,9 @@ namespace CompetitionmanagerMobile
         {
             if (g.Wildcard)
             {
+                g.Wildcard = false; // erst die Spiele der Gruppe zählen, dann entscheidet die gewählte Reihenfolge
+                TeamsPlatzieren(g);
+                g.Wildcard = true;
                 g.Teams.ToList().ForEach(x => x.Platzierung = x.Wildcard);
             }
             else
@@ -616,6 +619,7 @@ namespace CompetitionmanagerMobile
             Finale = new List<Spiel>() { new Spiel() };
             foreach (Gruppe g in Gruppen)
             {
+                g.Wildcard = false;
                 var Hinrunde = TunierHelper.GruppenSpielplan(g.Teams.ToList());
                 Hinrunde.ForEach(x => x.Bezeichnung = "{Hinspiel} " + (Hinrunde.IndexOf(x)+1).ToString());
                 if (HinundRück)

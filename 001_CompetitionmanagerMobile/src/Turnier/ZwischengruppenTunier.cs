@@ -364,6 +364,9 @@ namespace CompetitionmanagerMobile
         {
             if (g.Wildcard == true)
             {
+                g.Wildcard = false; // erst die Spiele der Gruppe zählen, dann entscheidet die gewählte Reihenfolge
+                TeamsPlatzieren(g);
+                g.Wildcard = true;
                 if (g.zwischengruppe == true)
                 {
                     g.Teams.ToList().ForEach(x => x.Platzierung = x.WildcardZwischengruppe);
@@ -859,6 +862,7 @@ namespace CompetitionmanagerMobile
 
             foreach (Gruppe gr in Gruppen)
             {
+                gr.Wildcard = false;
                 List<Spiel> Hinrunde = TunierHelper.GruppenSpielplan(gr.Teams.ToList());
                 Hinrunde.ForEach(x => x.Bezeichnung = "{Hinspiel} " + (Hinrunde.IndexOf(x) + 1));
                 if (HinundRück)

@@ -405,6 +405,9 @@ namespace CompetitionmanagerMobile
         {
             if (g.Wildcard)
             {
+                g.Wildcard = false; // erst die Spiele der Gruppe zählen, dann entscheidet die gewählte Reihenfolge
+                TeamsPlatzieren(g);
+                g.Wildcard = true;
                 g.Teams.ToList().ForEach(x => x.Platzierung = x.Wildcard);
             }
             else
@@ -507,7 +510,7 @@ namespace CompetitionmanagerMobile
                             }
                             else
                             {
-                                int index = Entscheidungsgruppe.Teams.IndexOf(Entscheidungsgruppe.Teams.Single(x => x.Teamname == i.ToString() + ". " + g.Gruppenname));
+                                int index = Entscheidungsgruppe.Teams.IndexOf(Entscheidungsgruppe.Teams.Where(x => x.Teamname == i.ToString() + ". " + g.Gruppenname || g.Teams.Any(t => t.Teamname == x.Teamname)).ToList()[i - 1]); // die Plätze vor einem Gleichstand sind schon eingetragen
 
                                 Entscheidungsgruppe.Teams[index].Teamname = g.Teams.Where(x => x.Platzierung == i).ToList()[0].Teamname;
                             }
@@ -562,6 +565,7 @@ namespace CompetitionmanagerMobile
             Entscheidungsgruppe.Spiele = new List<Spiel>();
             foreach (Gruppe g in Gruppen)
             {
+                g.Wildcard = false;
                 List<Spiel> Hinrunde = TunierHelper.GruppenSpielplan(g.Teams.ToList());
                 Hinrunde.ForEach(x => x.Bezeichnung = "{Hinspiel} " + (Hinrunde.IndexOf(x) + 1).ToString());
                 if (HinundRück)
