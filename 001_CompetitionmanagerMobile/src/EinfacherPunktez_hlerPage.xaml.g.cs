@@ -28,7 +28,7 @@ namespace CompetitionmanagerMobile
             boxView.SetOnAppTheme<object>(VisualElement.BackgroundColorProperty, Res("LightSecondaryBackground"), Res("DarkSecondaryBackground"));
             grid.Children.Add(boxView);
 
-            btAdd = new FontImageSource { FontFamily = (string)Res("CustomFont"), Glyph = (string)Res("Icondelete"), Size = 16 };
+            btAdd = new FontImageSource { FontFamily = (string)Res("CustomFont"), Glyph = (string)Res("IconAddTeam"), Size = 16 };
             btAdd.SetOnAppTheme<object>(FontImageSource.ColorProperty, Res("LightForeground"), Res("DarkForeground"));
             Button addButton = new Button
             {

@@ -53,7 +53,7 @@ namespace Xamarin.Forms
     }
 
     /// <summary>A value for the light and one for the dark theme (SetOnAppTheme, AppThemeBinding).</summary>
-    public sealed class AppThemeBinding : BindingBase
+    internal sealed class AppThemeBinding : BindingBase
     {
         public object Light { get; set; }
         public object Dark { get; set; }

@@ -8,6 +8,13 @@ namespace CompetitionmanagerMobile.Tests.Model
 {
     public class SpielplanTests
     {
+        [Fact]
+        public void Texte_OhneWertBleibenLeer()
+        {
+            // A binding hands the converter null before the property is set.
+            Assert.Equal("", new XAMLStringConverter().Convert(null, typeof(string), null, null));
+        }
+
         [Theory]
         [InlineData(4)]
         [InlineData(5)]

@@ -194,7 +194,7 @@ namespace CompetitionmanagerMobile.Tests.Ui
                 Assert.Equal(Android.Content.PM.ScreenOrientation.Landscape, phone.Activity.RequestedOrientation);
                 Assert.True(phone.Run(() => DependencyService.Get<UserMessagingClass>().Required()));
                 phone.Run(() => GoogleAnalytics.Current.SendEvent("Basic", "Test", "Label", 3));
-                Assert.Equal("Test 3", Firebase.Analytics.FirebaseAnalytics.Events.Last());
+                Assert.Equal("Test_3", Firebase.Analytics.FirebaseAnalytics.Events.Last());
             }
         }
     }

@@ -189,6 +189,17 @@ namespace CompetitionmanagerMobile.Tests.Ui
                 Assert.Equal("A1", teams[0]);
                 Assert.True(koRunde);
                 phone.Until(() => PopupNavigation.Instance.PopupStack.Count == 0);
+
+                // The phone's back button takes the table away as Android does: the popup's wait ends too.
+                phone.Tap(phone.Toolbar("IconTable"));
+                bool geschlossen = false;
+                phone.Run(() =>
+                {
+                    PopupTable popup = (PopupTable)PopupNavigation.Instance.PopupStack.Single();
+                    popup.Closed += (s, e) => geschlossen = true;
+                    PopupNavigation.Instance.RemovePageAsync(popup);
+                });
+                phone.Until(() => geschlossen);
             }
         }
 
@@ -318,8 +329,17 @@ namespace CompetitionmanagerMobile.Tests.Ui
                     Assert.IsType<PopupBackToSettings>(phone.Popup);
                     phone.Until(() => Baum(PopupNavigation.Instance.PopupStack.Last()).OfType<IconButton>().Any());
                     Assert.Contains(AppResources.UserInfoBacktoSettings, phone.Texte());
+                    IconButton einstellungen = phone.Run(() => Baum(PopupNavigation.Instance.PopupStack.Last()).OfType<IconButton>().First());
                     phone.Tap(phone.Find<Button>(x => x.Text == (besuch == 0 ? AppResources.UserInfoOKText : AppResources.UserInfoNotAgain)));
                     Assert.Null(phone.Popup);
+                    // Closed: its settings icon blinks no more.
+                    UiLoop.Instance.AdvanceClock(System.TimeSpan.FromSeconds(1));
+                    Color farbe = phone.Run(() => einstellungen.BackgroundColor);
+                    for (int sekunde = 0; sekunde < 3; sekunde++)
+                    {
+                        UiLoop.Instance.AdvanceClock(System.TimeSpan.FromSeconds(1));
+                        Assert.Equal(farbe, phone.Run(() => einstellungen.BackgroundColor));
+                    }
                     phone.Stop();
                 }
                 phone.Start();

@@ -3,6 +3,7 @@ using System.Linq;
 using CompetitionmanagerMobile.Resources;
 using Xamarin.Forms;
 using Xamarin.Forms.Shapes;
+using Rectangle = Xamarin.Forms.Shapes.Rectangle;
 
 namespace CompetitionmanagerMobile
 {

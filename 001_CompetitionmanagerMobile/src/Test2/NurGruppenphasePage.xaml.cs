@@ -56,7 +56,7 @@ namespace CompetitionmanagerMobile
 
         void Deleteteam(int nummer)
         {
-            tunier.Teams.Remove(tunier.Teams.First(x => x.Teamname == Label.Text));
+            tunier.Teams.RemoveAt(nummer);
             StoreHelper.TunierSpeichern(tunier);
         }
         #region getArrayasList

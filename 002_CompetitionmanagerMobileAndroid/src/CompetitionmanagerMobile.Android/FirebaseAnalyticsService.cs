@@ -20,7 +20,7 @@ namespace CompetitionmanagerMobile.Droid
         public void SendEvent(string Kategorie, string Event, string Label, int Value)
         {
             FirebaseAnalytics instance = FirebaseAnalytics.GetInstance(DroidUserMessagingClass.activity.BaseContext);
-            instance.LogEvent(Event+" "+Value.ToString(), null);
+            instance.LogEvent(Event+"_"+Value.ToString(), null);
         }
     }
 }

@@ -1,6 +1,7 @@
 using CompetitionmanagerMobile.Resources;
 using Xamarin.CommunityToolkit.Effects;
 using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
 
 namespace CompetitionmanagerMobile
 {
@@ -21,7 +22,7 @@ namespace CompetitionmanagerMobile
             Style headerStyle = new Style(typeof(Label));
             headerStyle.Setters.Add(new Setter { Property = Label.HorizontalTextAlignmentProperty, Value = TextAlignment.Center });
             headerStyle.Setters.Add(new Setter { Property = Label.VerticalTextAlignmentProperty, Value = TextAlignment.Center });
-            headerStyle.Setters.Add(new Setter { Property = Label.TextColorProperty, Value = new AppThemeBinding { Light = Res("LightForeground"), Dark = Res("DarkForeground") } });
+            headerStyle.Setters.Add(new Setter { Property = Label.TextColorProperty, Value = ((IMarkupExtension<BindingBase>)new AppThemeBindingExtension { Light = Res("LightForeground"), Dark = Res("DarkForeground") }).ProvideValue(null) });
             headerStyle.Setters.Add(new Setter { Property = View.MarginProperty, Value = new Thickness(0, 5) });
             headerStyle.Setters.Add(new Setter { Property = VisualElement.RotationProperty, Value = 0d });
             headerStyle.Setters.Add(new Setter { Property = Label.MaxLinesProperty, Value = 1 });

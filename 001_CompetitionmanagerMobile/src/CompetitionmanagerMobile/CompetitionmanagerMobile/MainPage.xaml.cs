@@ -278,6 +278,10 @@ namespace CompetitionmanagerMobile
         {
             object item = LVTuniere.SelectedItem;
 
+            if (item == null)
+            {
+                return;
+            }
             if (item.GetType() == typeof(PunktzählerTunier))
             {
                 await Navigation.PushModalAsync(new NavigationPage(new EinfacherPunktezählerPage(item as PunktzählerTunier)) { BarBackgroundColor = (Color)Application.Current.Resources["TopbarBackground"], BarTextColor = (Color)Application.Current.Resources["TopbarForeground"] }, true);

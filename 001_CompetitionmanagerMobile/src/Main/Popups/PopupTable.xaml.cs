@@ -126,10 +126,15 @@ namespace CompetitionmanagerMobile
 
         bool finished;
 
+        protected override void OnDisappearing()
+        {
+            base.OnDisappearing();
+            finished = true;
+        }
 
         private void PopupTable_Closed(object sender, EventArgs e)
         {
-
+            Source.ForEach(x => x.WildcardEvent -= X_WildcardEvent);
         }
 
         private void PrimaryButton_Clicked(object sender, EventArgs e)

@@ -2,6 +2,7 @@ using CompetitionmanagerMobile.Resources;
 using Rg.Plugins.Popup.Pages;
 using Rg.Plugins.Popup.Services;
 using System;
+using System.Linq;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
@@ -23,6 +24,9 @@ namespace CompetitionmanagerMobile
 
         private bool AnimateButton()
         {
+            if (!PopupNavigation.Instance.PopupStack.Contains(this))
+                return false;
+
             if (Device.RuntimePlatform == "iOS")
                 TBISettings.Opacity = 1;
             else

@@ -13,7 +13,7 @@ namespace CompetitionmanagerMobile
         public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
         {
             
-            string[] stringArray = (value as string).Split(new string[] { "{" }, StringSplitOptions.RemoveEmptyEntries);
+            string[] stringArray = (value?.ToString() ?? "").Split(new string[] { "{" }, StringSplitOptions.RemoveEmptyEntries);
 
             for (int i = 0; i < stringArray.Length; i++)
             {
