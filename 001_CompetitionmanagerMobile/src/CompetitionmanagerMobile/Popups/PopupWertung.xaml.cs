@@ -88,6 +88,12 @@ namespace CompetitionmanagerMobile
             return result;
         }
 
+        protected override void OnDisappearing()
+        {
+            base.OnDisappearing();
+            this.finished = true;
+        }
+
         private void PopupWertung_Closed(object sender, EventArgs e)
         {
             
