@@ -1,267 +1,274 @@
-using Acr.UserDialogs;
-using CompetitionmanagerMobile.Resources;
-using Rg.Plugins.Popup.Services;
+using MarcTron.Plugin;
+using Newtonsoft.Json;
+using Plugin.StoreReview;
 using System;
-using System.Globalization;
-using Xamarin.CommunityToolkit.Core;
-using Xamarin.CommunityToolkit.Effects;
-using Xamarin.CommunityToolkit.UI.Views;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.Linq;
 using Xamarin.Forms;
-using Xamarin.Forms.Internals;
-
+using Xamarin.Forms.Xaml;
 namespace CompetitionmanagerMobile
 {
     public partial class MehrereGruppenTurnierplan : ContentPage
     {
-        private ToolbarItem TBIHome;
-        private ToolbarItem TBISettings;
-        private ToolbarItem TBITable;
-        private ToolbarItem TBITimer;
-        private ToolbarItem TBIPRINT;
-        private Grid grid;
-        private MediaElement METimeout;
-        private Grid GridTimer;
-        private Picker PickerMinutes;
-        private Picker PickerSeconds;
-        private Xamarin.Forms.Shapes.Rectangle recTimer;
-        private IconButton imgPlay;
-        private IconButton imgPause;
-        private IconButton btReset;
-        private TabView TVTunierplan;
-        private ListView LVSpielplan;
-        private ListView LVGroups;
+        List<MehrereSpielpläne> Spielpläne = new List<MehrereSpielpläne>();
+        private Tunier tunier;
+        private ObservableCollection<Team> Teams = new ObservableCollection<Team>();
+        private TimeSpan LastTime = new System.TimeSpan(0, 10, 0);
+        private TimeSpan RunningTime = new System.TimeSpan(0, 10, 0);
+        private bool stoptimer = true;
+        bool PlayVisibility = true;
+        private bool SafeRunning = false;
 
-        private void InitializeComponent()
+        int WerbungCounter = -1;
+        bool ResetVisibility = true;
+
+        public KOTunier kotunier;
+
+        public AlleGegenAlleTunier allegegenalletunier;
+        public GruppenKOTunier gruppenKOTunier;
+
+        public EntscheidungsgruppeTunier EntscheidungsgruppeTunier;
+
+        public ZwischengruppenTunier zwischengruppenTunier;
+        Gruppe wildcardgruppe = new Gruppe();
+
+        public int NewWindowID = new int();
+        bool PauseVisibility;
+
+        List<Object> AlleTuniere;
+
+
+        public event EventHandler UpdateTimer;
+        public MehrereGruppenTurnierplan(Tunier tunier)
         {
-            SetValue(Xamarin.Forms.PlatformConfiguration.iOSSpecific.Page.UseSafeAreaProperty, true);
-            BackgroundColor = Color.White;
-
-            TBIHome = CreateToolbarItem("IconHome", 1, TBIHome_Clicked);
-            TBISettings = CreateToolbarItem("IconSettings", 0, TBISettings_Clicked);
-            TBITable = CreateToolbarItem("IconTable", 0, TBITable_Clicked);
-            TBITimer = CreateToolbarItem("IconTimer", 0, TBITimer_Clicked);
-            TBIPRINT = CreateToolbarItem("IconPrint", 0, TBIPrint_Clicked);
-
-            grid = new Grid
+            GoogleAnalytics.Current.SendView("MehrereGruppenTurnierplan");
+            this.tunier = tunier;
+            this.Title = tunier.Name;
+            if (tunier.GetType() == typeof(KOTunier))
             {
-                RowSpacing = 0,
-                HorizontalOptions = LayoutOptions.Fill,
-                Margin = new Thickness(0),
-                Padding = new Thickness(0)
-            };
-            grid.SetAppThemeColor(VisualElement.BackgroundColorProperty, GetResource<Color>("LightBackground"), GetResource<Color>("DarkBackground"));
-            grid.RowDefinitions.Add(new RowDefinition { Height = GridLength.Auto });
-            grid.RowDefinitions.Add(new RowDefinition { Height = GridLength.Auto });
-            grid.RowDefinitions.Add(new RowDefinition { Height = GridLength.Star });
-            grid.RowDefinitions.Add(new RowDefinition { Height = GridLength.Auto });
-
-            METimeout = new MediaElement
-            {
-                AutoPlay = false,
-                IsLooping = true,
-                Source = MediaSource.FromUri(new Uri("ms-appx:///timeout.mp3")),
-                ShowsPlaybackControls = true,
-                WidthRequest = 0,
-                HeightRequest = 0,
-                IsVisible = true
-            };
-            grid.Children.Add(METimeout);
-
-            GridTimer = new Grid
-            {
-                BackgroundColor = GetResource<Color>("TopbarBackground"),
-                IsVisible = false
-            };
-            Grid.SetRow(GridTimer, 0);
-
-            var timerControls = new Grid
-            {
-                HorizontalOptions = LayoutOptions.Center,
-                Margin = new Thickness(5)
-            };
-            timerControls.ColumnDefinitions.Add(new ColumnDefinition { Width = GridLength.Auto });
-            timerControls.ColumnDefinitions.Add(new ColumnDefinition { Width = GridLength.Star });
-            timerControls.ColumnDefinitions.Add(new ColumnDefinition { Width = GridLength.Auto });
-
-            var timeSelection = new StackLayout
-            {
-                HorizontalOptions = LayoutOptions.Center,
-                VerticalOptions = LayoutOptions.Center,
-                Orientation = StackOrientation.Horizontal
-            };
-            Grid.SetColumn(timeSelection, 1);
-
-            PickerMinutes = CreateTimePicker(TextAlignment.End, 49, PickerMinutes_SelectedIndexChanged);
-            timeSelection.Children.Add(PickerMinutes);
-            timeSelection.Children.Add(new Label
-            {
-                FontSize = 20,
-                VerticalOptions = LayoutOptions.Center,
-                TextColor = GetResource<Color>("TopbarForeground"),
-                Text = ":"
-            });
-            PickerSeconds = CreateTimePicker(TextAlignment.Start, 59, PickerSeconds_SelectedIndexChanged);
-            timeSelection.Children.Add(PickerSeconds);
-            timerControls.Children.Add(timeSelection);
-
-            recTimer = new Xamarin.Forms.Shapes.Rectangle
-            {
-                IsVisible = false,
-                HorizontalOptions = LayoutOptions.Fill,
-                VerticalOptions = LayoutOptions.Fill,
-                BackgroundColor = Color.Transparent,
-                StrokeThickness = 0
-            };
-            Grid.SetColumn(recTimer, 1);
-            timerControls.Children.Add(recTimer);
-
-            imgPlay = CreateIconButton("IconPlay", true, 0, imgPlay_PointerPressed);
-            timerControls.Children.Add(imgPlay);
-            imgPause = CreateIconButton("IconPause", false, 0, imgPause_PointerPressed);
-            timerControls.Children.Add(imgPause);
-            btReset = CreateIconButton("IconReset", true, 2, imgReset_PointerPressed);
-            timerControls.Children.Add(btReset);
-
-            GridTimer.Children.Add(timerControls);
-            GridTimer.Children.Add(new Xamarin.Forms.Shapes.Rectangle
-            {
-                HeightRequest = 2,
-                VerticalOptions = LayoutOptions.Start,
-                HorizontalOptions = LayoutOptions.Fill,
-                StrokeThickness = 1,
-                Margin = new Thickness(0),
-                Stroke = GetResource<Color>("TopbarForeground")
-            });
-            grid.Children.Add(GridTimer);
-
-            TVTunierplan = new TabView();
-            TVTunierplan.SelectionChanged += TVTunierplan_SelectionChanged;
-            Grid.SetRow(TVTunierplan, 1);
-
-            var spielplanTab = new TabViewItem { AutomationId = "0" };
-            CornerRadiusEffect.SetCornerRadius(spielplanTab, new CornerRadius(0, 0, 0, 20));
-            spielplanTab.SetAppThemeColor(VisualElement.BackgroundColorProperty, GetResource<Color>("LightBackground"), GetResource<Color>("DarkBackground"));
-            var spielplanTabTemplate = new ControlTemplate();
-            var spielplanTabLoader = new SpielplanTabTemplate { root = this };
-            spielplanTabLoader.parentValues = new object[] { spielplanTabTemplate, spielplanTab, TVTunierplan, grid, this };
-            ((IDataTemplate)spielplanTabTemplate).LoadTemplate = spielplanTabLoader.LoadDataTemplate;
-            spielplanTab.ControlTemplate = spielplanTabTemplate;
-            spielplanTab.Content = new Grid();
-            TVTunierplan.TabItems.Add(spielplanTab);
-
-            var gruppenTab = new TabViewItem
-            {
-                AutomationId = "1",
-                VerticalOptions = LayoutOptions.Start
-            };
-            CornerRadiusEffect.SetCornerRadius(gruppenTab, new CornerRadius(0, 0, 20, 0));
-            gruppenTab.SetAppThemeColor(VisualElement.BackgroundColorProperty, GetResource<Color>("LightSecondaryBackground"), GetResource<Color>("DarkSecondaryBackground"));
-            var gruppenTabTemplate = new ControlTemplate();
-            var gruppenTabLoader = new GruppenTabTemplate { root = this };
-            gruppenTabLoader.parentValues = new object[] { gruppenTabTemplate, gruppenTab, TVTunierplan, grid, this };
-            ((IDataTemplate)gruppenTabTemplate).LoadTemplate = gruppenTabLoader.LoadDataTemplate;
-            gruppenTab.ControlTemplate = gruppenTabTemplate;
-            gruppenTab.Content = new Grid();
-            TVTunierplan.TabItems.Add(gruppenTab);
-
-            grid.Children.Add(TVTunierplan);
-
-            LVSpielplan = new ListView
-            {
-                Footer = "",
-                IsGroupingEnabled = false,
-                HasUnevenRows = true,
-                SelectionMode = ListViewSelectionMode.None,
-                Margin = new Thickness(0)
-            };
-            Grid.SetRow(LVSpielplan, 2);
-            LVSpielplan.SetAppThemeColor(VisualElement.BackgroundColorProperty, GetResource<Color>("LightBackground"), GetResource<Color>("DarkBackground"));
-            LVSpielplan.SetAppThemeColor(ListView.SeparatorColorProperty, GetResource<Color>("LightForeground"), GetResource<Color>("DarkForeground"));
-            var spielItemTemplate = new DataTemplate();
-            var spielItemLoader = new SpielItemTemplate { root = this };
-            spielItemLoader.parentValues = new object[] { spielItemTemplate, LVSpielplan, grid, this };
-            ((IDataTemplate)spielItemTemplate).LoadTemplate = spielItemLoader.LoadDataTemplate;
-            LVSpielplan.ItemTemplate = spielItemTemplate;
-            grid.Children.Add(LVSpielplan);
-
-            LVGroups = new ListView
-            {
-                Footer = "",
-                SelectionMode = ListViewSelectionMode.None,
-                IsVisible = false,
-                IsGroupingEnabled = true,
-                HasUnevenRows = true,
-                Margin = new Thickness(0, 15, 0, 0)
-            };
-            Grid.SetRow(LVGroups, 2);
-            LVGroups.SetAppThemeColor(VisualElement.BackgroundColorProperty, GetResource<Color>("LightBackground"), GetResource<Color>("DarkBackground"));
-            LVGroups.SetAppThemeColor(ListView.SeparatorColorProperty, GetResource<Color>("LightForeground"), GetResource<Color>("DarkForeground"));
-            var gruppenItemTemplate = new DataTemplate();
-            var gruppenItemLoader = new GruppenItemTemplate { root = this };
-            gruppenItemLoader.parentValues = new object[] { gruppenItemTemplate, LVGroups, grid, this };
-            ((IDataTemplate)gruppenItemTemplate).LoadTemplate = gruppenItemLoader.LoadDataTemplate;
-            LVGroups.ItemTemplate = gruppenItemTemplate;
-            var gruppenHeaderTemplate = new DataTemplate();
-            var gruppenHeaderLoader = new fs { root = this };
-            gruppenHeaderLoader.parentValues = new object[] { gruppenHeaderTemplate, LVGroups, grid, this };
-            ((IDataTemplate)gruppenHeaderTemplate).LoadTemplate = gruppenHeaderLoader.LoadDataTemplate;
-            LVGroups.GroupHeaderTemplate = gruppenHeaderTemplate;
-            grid.Children.Add(LVGroups);
-
-            Content = grid;
-        }
-
-        private static T GetResource<T>(string key)
-        {
-            return (T)Application.Current.Resources[key];
-        }
-
-        private ToolbarItem CreateToolbarItem(string glyphKey, int priority, EventHandler clicked)
-        {
-            var item = new ToolbarItem();
-            item.Clicked += clicked;
-            item.Priority = priority;
-            item.IconImageSource = new FontImageSource
-            {
-                FontFamily = GetResource<string>("CustomFont"),
-                Glyph = GetResource<string>(glyphKey)
-            };
-            ToolbarItems.Add(item);
-            return item;
-        }
-
-        private Picker CreateTimePicker(TextAlignment alignment, int selectedIndex, EventHandler selectedIndexChanged)
-        {
-            var picker = new Picker
-            {
-                AutomationId = "TimePicker",
-                HorizontalTextAlignment = alignment,
-                SelectedIndex = selectedIndex
-            };
-            picker.SelectedIndexChanged += selectedIndexChanged;
-            picker.FontSize = 20;
-            picker.BackgroundColor = Color.Transparent;
-            picker.TextColor = GetResource<Color>("TopbarForeground");
-            for (int value = 59; value >= 0; value--)
-            {
-                picker.Items.Add(value.ToString("00", CultureInfo.InvariantCulture));
+                kotunier = tunier as KOTunier;
             }
-            picker.SelectedIndex = selectedIndex;
-            return picker;
+            else if (tunier.GetType() == typeof(AlleGegenAlleTunier))
+            {
+                allegegenalletunier = tunier as AlleGegenAlleTunier;
+            }
+            else if (tunier.GetType() == typeof(GruppenKOTunier))
+            {
+                gruppenKOTunier = tunier as GruppenKOTunier;
+            }
+            else if (tunier.GetType() == typeof(EntscheidungsgruppeTunier))
+            {
+                EntscheidungsgruppeTunier = tunier as EntscheidungsgruppeTunier;
+            }
+            else if (tunier.GetType() == typeof(ZwischengruppenTunier))
+            {
+                zwischengruppenTunier = tunier as ZwischengruppenTunier;
+            }
+            InitializeComponent();
+            UpdateTimer += MehrereGruppenTurnierplan_UpdateTimer;
+            new PopupBackToSettings().Show();
         }
 
-        private IconButton CreateIconButton(string glyphKey, bool isVisible, int column, EventHandler clicked)
+
+
+        void ToolbarTable_Clicked(object sender, EventArgs e)
         {
-            var button = new IconButton { BackgroundColor = Color.Transparent };
-            button.Clicked += clicked;
-            button.IsVisible = isVisible;
-            button.FontFamily = GetResource<string>("CustomFont");
-            button.TextColor = GetResource<Color>("TopbarForeground");
-            button.FontSize = 25;
-            button.Text = GetResource<string>(glyphKey);
-            button.Margin = new Thickness(10);
-            Grid.SetColumn(button, column);
-            return button;
+            TVTunierplan.SelectedIndex = 1;
+        }
+        protected override async void OnAppearing()
+        {
+
+            if ((Application.Current.Resources["Version"] as bool?) == true)
+            {
+                if (WerbungCounter >= 3 || WerbungCounter == -1)
+                {
+                    GoogleAnalytics.Current.SendEvent("Ads", "ShowInterstitialRequested");
+                    CrossMTAdmob.Current.ShowInterstitial();
+
+                    if (Device.RuntimePlatform == "iOS")
+                    {
+                        CrossMTAdmob.Current.LoadInterstitial("ca-app-pub-XXXXXXXXXXXXXXXX/IOS_INTERSTITIAL_ID");
+                    }
+                    else
+                    {
+                        CrossMTAdmob.Current.LoadInterstitial("ca-app-pub-XXXXXXXXXXXXXXXX/ANDROID_INTERSTITIAL_ID");
+                    }
+                    WerbungCounter = 0;
+                }
+                WerbungCounter++;
+            }
+
+            LVSpielplan.ItemsSource = SourceSpielpläne[0].Spielplan.ItemsSource;
+            LVGroups.ItemsSource = SourceSpielpläne[1].Spielplan.ItemsSource;
+
+
+        }
+
+        IList<MehrereSpielpläne> SourceSpielpläne
+        {
+            get
+            {
+                if (tunier.GetType() == typeof(KOTunier))
+                {
+                    (tunier as KOTunier).Spiele.ForEach(x => x.ADBanner = false);
+                    (tunier as KOTunier).Spiele.ForEach(x => x.ADBannerGroup = false);
+                    if ((Application.Current.Resources["Version"] as bool?) == true)
+                    {
+                        if ((tunier as KOTunier).Finale2.Count > 0)
+                        {
+                            (tunier as KOTunier).Finale2.Last().ADBannerGroup = true;
+                        }
+                        if ((tunier as KOTunier).Spiele.Count > 7)
+                        {
+                            (tunier as KOTunier).Finale8.Last().ADBannerGroup = true;
+                        }
+
+                        if ((tunier as KOTunier).Spiele.Count < 10)
+                        {
+                            (tunier as KOTunier).Spiele.Last().ADBanner = true;
+                        }
+                        else if ((tunier as KOTunier).Spiele.Count < 20)
+                        {
+                            (tunier as KOTunier).Spiele[(tunier as KOTunier).Spiele.Count / 2 - 1].ADBanner = true;
+                        }
+                        else
+                        {
+                            for (int i = 9; i < (tunier as KOTunier).Spiele.Count; i += 10)
+                            {
+                                (tunier as KOTunier).Spiele[i].ADBanner = true;
+                            }
+                        }
+                    }
+                    return (tunier as KOTunier).Spielpläne;
+                }
+                else if (tunier.GetType() == typeof(AlleGegenAlleTunier))
+                {
+                    (tunier as AlleGegenAlleTunier).Spiele.ForEach(x => x.ADBanner = false);
+                    (tunier as AlleGegenAlleTunier).Spiele.ForEach(x => x.ADBannerGroup = false);
+                    if ((Application.Current.Resources["Version"] as bool?) == true)
+                    {
+                        (tunier as AlleGegenAlleTunier).Hinrunde.Last().ADBannerGroup = true;
+
+                        if ((tunier as AlleGegenAlleTunier).HinundRück)
+                        {
+                            (tunier as AlleGegenAlleTunier).Rückrunde.Last().ADBannerGroup = true;
+                        }
+
+                        if ((tunier as AlleGegenAlleTunier).Spiele.Count < 10)
+                        {
+                            (tunier as AlleGegenAlleTunier).Spiele.Last().ADBanner = true;
+                        }
+                        else if ((tunier as AlleGegenAlleTunier).Spiele.Count < 20)
+                        {
+                            (tunier as AlleGegenAlleTunier).Spiele[(tunier as AlleGegenAlleTunier).Spiele.Count / 2 - 1].ADBanner = true;
+                        }
+                        else
+                        {
+                            for (int i = 9; i < (tunier as AlleGegenAlleTunier).Spiele.Count; i += 10)
+                            {
+                                (tunier as AlleGegenAlleTunier).Spiele[i].ADBanner = true;
+                            }
+                        }
+                    }
+                    return (tunier as AlleGegenAlleTunier).Spielplan;
+                }
+                else if (tunier.GetType() == typeof(GruppenKOTunier))
+                {
+                    (tunier as GruppenKOTunier).Spiele.ForEach(x => x.ADBanner = false);
+                    (tunier as GruppenKOTunier).Spiele.ForEach(x => x.ADBannerGroup = false);
+                    if ((Application.Current.Resources["Version"] as bool?) == true)
+                    {
+
+                        (tunier as GruppenKOTunier).Gruppen.Last().Spiele.Last().ADBannerGroup = true;
+                        (tunier as GruppenKOTunier).Gruppen[(tunier as GruppenKOTunier).Gruppen.Count / 2 - 1].Spiele.Last().ADBannerGroup = true;
+
+                        if ((tunier as GruppenKOTunier).KOSpiele.Count >= 7)
+                        {
+                            (tunier as GruppenKOTunier).Finale4.Last().ADBannerGroup = true;
+                        }
+
+                        if ((tunier as GruppenKOTunier).Spiele.Count < 10)
+                        {
+                            (tunier as GruppenKOTunier).Spiele.Last().ADBanner = true;
+                        }
+                        else if ((tunier as GruppenKOTunier).Spiele.Count < 20)
+                        {
+                            (tunier as GruppenKOTunier).Spielplan[(tunier as GruppenKOTunier).Spielplan.Count / 2 - 1].ADBanner = true;
+                        }
+                        else
+                        {
+                            for (int i = 9; i < (tunier as GruppenKOTunier).Spiele.Count; i += 10)
+                            {
+                                (tunier as GruppenKOTunier).Spielplan[i].ADBanner = true;
+                            }
+                        }
+                    }
+                    return (tunier as GruppenKOTunier).Spielpläne;
+                }
+                else if (tunier.GetType() == typeof(EntscheidungsgruppeTunier))
+                {
+                    (tunier as EntscheidungsgruppeTunier).Spiele.ForEach(x => x.ADBanner = false);
+                    (tunier as EntscheidungsgruppeTunier).Spiele.ForEach(x => x.ADBannerGroup = false);
+                    if ((Application.Current.Resources["Version"] as bool?) == true)
+                    {
+                        (tunier as EntscheidungsgruppeTunier).Gruppen.Last().Spiele.Last().ADBannerGroup = true;
+                        (tunier as EntscheidungsgruppeTunier).Gruppen[(tunier as EntscheidungsgruppeTunier).Gruppen.Count / 2 - 1].Spiele.Last().ADBannerGroup = true;
+
+                        if ((tunier as EntscheidungsgruppeTunier).Spiele.Count < 10)
+                        {
+                            (tunier as EntscheidungsgruppeTunier).Spiele.Last().ADBanner = true;
+                        }
+                        else if ((tunier as EntscheidungsgruppeTunier).Spiele.Count < 20)
+                        {
+                            (tunier as EntscheidungsgruppeTunier).Spielplan[(tunier as EntscheidungsgruppeTunier).Spielplan.Count / 2 - 1].ADBanner = true;
+                        }
+                        else
+                        {
+                            for (int i = 9; i < (tunier as EntscheidungsgruppeTunier).Spiele.Count; i += 10)
+                            {
+                                (tunier as EntscheidungsgruppeTunier).Spielplan[i].ADBanner = true;
+                            }
+                        }
+                    }
+                    return (tunier as EntscheidungsgruppeTunier).Spielpläne;
+                }
+                else if (tunier.GetType() == typeof(ZwischengruppenTunier))
+                {
+                    (tunier as ZwischengruppenTunier).Spiele.ForEach(x => x.ADBanner = false);
+                    (tunier as ZwischengruppenTunier).Spiele.ForEach(x => x.ADBannerGroup = false);
+                    if ((Application.Current.Resources["Version"] as bool?) == true)
+                    {
+                        (tunier as ZwischengruppenTunier).Gruppen.Last().Spiele.Last().ADBannerGroup = true;
+                        (tunier as ZwischengruppenTunier).Zwischengruppen.Last().Spiele.Last().ADBannerGroup = true;
+                        (tunier as ZwischengruppenTunier).Gruppen[(tunier as ZwischengruppenTunier).Gruppen.Count / 2 - 1].Spiele.Last().ADBannerGroup = true;
+
+                        if ((tunier as ZwischengruppenTunier).KOSpiele.Count >= 7)
+                        {
+                            (tunier as ZwischengruppenTunier).Finale4.Last().ADBannerGroup = true;
+                        }
+
+                        if ((tunier as ZwischengruppenTunier).Spiele.Count < 10)
+                        {
+                            (tunier as ZwischengruppenTunier).Spiele.Last().ADBanner = true;
+                        }
+                        else if ((tunier as ZwischengruppenTunier).Spiele.Count < 20)
+                        {
+                            (tunier as ZwischengruppenTunier).Spielplan[(tunier as ZwischengruppenTunier).Spielplan.Count / 2 - 1].ADBanner = true;
+                        }
+                        else
+                        {
+                            for (int i = 9; i < (tunier as ZwischengruppenTunier).Spiele.Count; i += 10)
+                            {
+                                (tunier as ZwischengruppenTunier).Spielplan[i].ADBanner = true;
+                            }
+                        }
+                    }
+                    return (tunier as ZwischengruppenTunier).Spielpläne;
+                }
+
+                return Spielpläne;
+            }
         }
     }
 }

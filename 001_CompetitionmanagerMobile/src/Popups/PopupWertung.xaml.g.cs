@@ -1,4 +1,5 @@
 using CompetitionmanagerMobile.Resources;
+using Rg.Plugins.Popup.Services;
 using Xamarin.CommunityToolkit.Effects;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
