@@ -67,7 +67,7 @@ namespace CompetitionmanagerMobile
             {
                 object Res(string key) => Application.Current.Resources[key];
 
-                // The .xaml's visual states (row Selected / Normal, entry Disabled) are the renderer's: the stand-ins keep none.
+                // The .xaml's visual states (row Selected / Normal, entry Disabled) are not built here.
                 Grid rowGrid = new Grid { Padding = new Thickness(10) };
 
                 SwipeView swipeView = new SwipeView { IsClippedToBounds = true, BackgroundColor = Color.Transparent, VerticalOptions = LayoutOptions.Center, Margin = new Thickness(0) };

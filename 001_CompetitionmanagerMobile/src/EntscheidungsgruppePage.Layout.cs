@@ -3,7 +3,7 @@ using Xamarin.Forms;
 
 namespace CompetitionmanagerMobile
 {
-    // No .xaml holds this page's layout: the plainest one that holds what the code names, built with the group pages' shared parts.
+    // The page's layout, built with the group pages' shared parts.
     public partial class EntscheidungsgruppePage : ContentPage
     {
         private EntscheidungsgruppeTunier tunier;
@@ -56,14 +56,14 @@ namespace CompetitionmanagerMobile
                 }
             };
 
-            dt teamLoader = new dt { root = this };
+            TeamTemplate teamLoader = new TeamTemplate { root = this };
             DataTemplate teamTemplate = new DataTemplate(teamLoader.LoadDataTemplate);
             Content = einstellungen.Aufbauen(CreateListIconTemplate(), CreateSettingsIconTemplate(), new DataTemplate(LoadGroupTemplate), teamTemplate, new DataTemplate(LoadDataTemplate),
                 btGruppeHinzu_Clicked, settings, einstellungen.HinzuKnopf());
             teamLoader.parentValues = new object[] { teamTemplate, einstellungen.LVTeams, Content, this };
         }
 
-        private sealed partial class dt
+        private sealed partial class TeamTemplate
         {
             internal object[] parentValues;
             internal EntscheidungsgruppePage root;

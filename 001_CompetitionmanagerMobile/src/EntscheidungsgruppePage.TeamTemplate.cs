@@ -7,7 +7,7 @@ namespace CompetitionmanagerMobile {
     
     public partial class EntscheidungsgruppePage : global::Xamarin.Forms.ContentPage {
 
-        private sealed partial class dt {
+        private sealed partial class TeamTemplate {
             internal object LoadDataTemplate() {
                 object FindResource(string key) {
                     if (root.Resources != null && root.Resources.TryGetValue(key, out var value))

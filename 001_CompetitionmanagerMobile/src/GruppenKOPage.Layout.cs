@@ -3,7 +3,7 @@ using Xamarin.Forms;
 
 namespace CompetitionmanagerMobile
 {
-    // No .xaml holds this page's layout: the plainest one that holds what the code names, built with the group pages' shared parts.
+    // The page's layout, built with the group pages' shared parts.
     public partial class GruppenKOPage : ContentPage
     {
         private GruppenKOTunier tunier;
@@ -57,14 +57,14 @@ namespace CompetitionmanagerMobile
                 }
             };
 
-            el teamLoader = new el { root = this };
+            TeamTemplate teamLoader = new TeamTemplate { root = this };
             DataTemplate teamTemplate = new DataTemplate(teamLoader.LoadDataTemplate);
             Content = einstellungen.Aufbauen(CreateListIconTemplate(), CreateSettingsIconTemplate(), LoadDataTemplate(), teamTemplate, CreateCriteriaTemplate(),
                 btGruppeHinzu_Clicked, settings, einstellungen.HinzuKnopf());
             teamLoader.parentValues = new object[] { teamTemplate, einstellungen.LVTeams, Content, this };
         }
 
-        private sealed partial class el
+        private sealed partial class TeamTemplate
         {
             internal object[] parentValues;
             internal GruppenKOPage root;

@@ -6,7 +6,7 @@ namespace CompetitionmanagerMobile
 
     public partial class GruppenKOPage : ContentPage
     {
-        private sealed partial class el
+        private sealed partial class TeamTemplate
         {
             internal object LoadDataTemplate()
             {

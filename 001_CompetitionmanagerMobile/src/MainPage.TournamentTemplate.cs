@@ -7,10 +7,10 @@ namespace CompetitionmanagerMobile
     {
         private object CreateTournamentCell()
         {
-            return new fa { root = this }.LoadDataTemplate();
+            return new TournamentTemplate { root = this }.LoadDataTemplate();
         }
 
-        private sealed partial class fa
+        private sealed partial class TournamentTemplate
         {
             internal MainPage root;
 

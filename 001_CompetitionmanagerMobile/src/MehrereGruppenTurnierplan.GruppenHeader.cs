@@ -7,7 +7,7 @@ namespace CompetitionmanagerMobile
 {
     public partial class MehrereGruppenTurnierplan : ContentPage
     {
-        private sealed partial class fs
+        private sealed partial class GruppenHeaderTemplate
         {
             internal object LoadDataTemplate()
             {

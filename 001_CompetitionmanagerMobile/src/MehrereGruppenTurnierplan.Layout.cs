@@ -202,7 +202,7 @@ namespace CompetitionmanagerMobile
             ((IDataTemplate)gruppenItemTemplate).LoadTemplate = gruppenItemLoader.LoadDataTemplate;
             LVGroups.ItemTemplate = gruppenItemTemplate;
             var gruppenHeaderTemplate = new DataTemplate();
-            var gruppenHeaderLoader = new fs { root = this };
+            var gruppenHeaderLoader = new GruppenHeaderTemplate { root = this };
             gruppenHeaderLoader.parentValues = new object[] { gruppenHeaderTemplate, LVGroups, grid, this };
             ((IDataTemplate)gruppenHeaderTemplate).LoadTemplate = gruppenHeaderLoader.LoadDataTemplate;
             LVGroups.GroupHeaderTemplate = gruppenHeaderTemplate;

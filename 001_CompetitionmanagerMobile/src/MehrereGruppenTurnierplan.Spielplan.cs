@@ -34,7 +34,7 @@ namespace CompetitionmanagerMobile
             internal object LoadDataTemplate() => root.CreateGruppiertHeaderTemplate().CreateContent();
         }
 
-        private sealed partial class fs
+        private sealed partial class GruppenHeaderTemplate
         {
             internal object[] parentValues;
             internal MehrereGruppenTurnierplan root;

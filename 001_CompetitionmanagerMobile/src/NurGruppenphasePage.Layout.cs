@@ -5,8 +5,7 @@ using Xamarin.Forms;
 
 namespace CompetitionmanagerMobile
 {
-    // No .xaml holds this page's layout: the plainest one that holds the controls the pieces name, with their templates
-    // (the tabs as in PopupInfoTournamentSettings, which shows this page).
+    // The page's layout with its templates (the tabs as in PopupInfoTournamentSettings, which shows this page).
     public partial class NurGruppenphasePage : ContentPage
     {
         private ToolbarItem TBIClose;

@@ -80,7 +80,7 @@ namespace CompetitionmanagerMobile
             LVTeams.SetOnAppTheme<object>(VisualElement.BackgroundColorProperty, Res("LightBackground"), Res("DarkBackground"));
             LVTeams.SetBinding(ListView.ItemsSourceProperty, "TeamsSource");
 
-            var teamTemplateLoader = new gn { root = this };
+            var teamTemplateLoader = new TeamTemplate { root = this };
             var teamTemplate = new DataTemplate(teamTemplateLoader.LoadDataTemplate);
             teamTemplateLoader.parentValues = new object[] { teamTemplate, LVTeams, mainGrid, this };
             LVTeams.ItemTemplate = teamTemplate;

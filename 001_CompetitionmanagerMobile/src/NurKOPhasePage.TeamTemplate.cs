@@ -92,7 +92,7 @@ namespace CompetitionmanagerMobile
             target.SetAppThemeColor(property, (Color)GetTemplateResource(lightKey), (Color)GetTemplateResource(darkKey));
         }
 
-        private sealed class gn
+        private sealed class TeamTemplate
         {
             internal NurKOPhasePage root;
             internal object[] parentValues;

@@ -3,7 +3,7 @@ using Xamarin.Forms;
 
 namespace CompetitionmanagerMobile
 {
-    // No .xaml holds this page's layout: the plainest one that holds what the code names, built with the group pages' shared parts.
+    // The page's layout, built with the group pages' shared parts.
     public partial class ZwischengruppenTurnierPage : ContentPage
     {
         private Gruppeneinstellungen einstellungen;

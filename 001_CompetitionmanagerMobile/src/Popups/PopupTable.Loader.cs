@@ -3,7 +3,7 @@ using Xamarin.Forms.DataGrid;
 
 namespace CompetitionmanagerMobile
 {
-    // The fields that PopupTable.xaml.g.cs assigns, and its template loaders: hb and hc are the pieces' CreateWildcardTemplate and CreateTeamnameTemplate.
+    // The fields that PopupTable.xaml.g.cs assigns, and its template loaders (the cells of CreateWildcardTemplate and CreateTeamnameTemplate).
     public partial class PopupTable
     {
         private Grid grid;
@@ -18,7 +18,7 @@ namespace CompetitionmanagerMobile
         private Button SecondaryButton;
         private Button CloseButton;
 
-        private sealed class hb
+        private sealed class WildcardTemplate
         {
             internal object[] parentValues;
             internal PopupTable root;
@@ -26,7 +26,7 @@ namespace CompetitionmanagerMobile
             internal object LoadDataTemplate() => root.CreateWildcardTemplate().CreateContent();
         }
 
-        private sealed class hc
+        private sealed class TeamnameTemplate
         {
             internal object[] parentValues;
             internal PopupTable root;

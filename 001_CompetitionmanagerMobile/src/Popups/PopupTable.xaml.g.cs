@@ -72,7 +72,7 @@ namespace CompetitionmanagerMobile {
             ColumnWildcard.SetBinding(global::Xamarin.Forms.BindableObject.BindingContextProperty, new global::Xamarin.Forms.Binding("."));
             ColumnWildcard.SetValue(global::Xamarin.Forms.DataGrid.DataGridColumn.WidthProperty, new global::Xamarin.Forms.GridLength(0));
             ColumnWildcard.SetValue(global::Xamarin.Forms.DataGrid.DataGridColumn.TitleProperty, global::CompetitionmanagerMobile.Resources.AppResources.TabelleNPlatz_Header);
-            var wildcardLoader = new PopupTable.hb();
+            var wildcardLoader = new PopupTable.WildcardTemplate();
             var wildcardTemplate = new global::Xamarin.Forms.DataTemplate(wildcardLoader.LoadDataTemplate);
             wildcardLoader.parentValues = new object[] { wildcardTemplate, ColumnWildcard, datagrid, grid, this };
             wildcardLoader.root = this;
@@ -89,7 +89,7 @@ namespace CompetitionmanagerMobile {
             columnTeamname.SetValue(global::Xamarin.Forms.DataGrid.DataGridColumn.WidthProperty, new global::Xamarin.Forms.GridLength(3, global::Xamarin.Forms.GridUnitType.Star));
             columnTeamname.SetValue(global::Xamarin.Forms.DataGrid.DataGridColumn.TitleProperty, global::CompetitionmanagerMobile.Resources.AppResources.TabelleTeamname_Header);
             columnTeamname.SetBinding(global::Xamarin.Forms.BindableObject.BindingContextProperty, new global::Xamarin.Forms.Binding("."));
-            var teamnameLoader = new PopupTable.hc();
+            var teamnameLoader = new PopupTable.TeamnameTemplate();
             var teamnameTemplate = new global::Xamarin.Forms.DataTemplate(teamnameLoader.LoadDataTemplate);
             teamnameLoader.parentValues = new object[] { teamnameTemplate, columnTeamname, datagrid, grid, this };
             teamnameLoader.root = this;
