@@ -6,7 +6,7 @@ namespace CompetitionmanagerMobile
 {
     public partial class EntscheidungsgruppePage : ContentPage
     {
-        internal object LoadDataTemplate()
+        internal object LoadCriteriaTemplate()
         {
             IconButton btUp = new IconButton
             {

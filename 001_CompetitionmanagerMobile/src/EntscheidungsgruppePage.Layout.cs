@@ -58,7 +58,7 @@ namespace CompetitionmanagerMobile
 
             TeamTemplate teamLoader = new TeamTemplate { root = this };
             DataTemplate teamTemplate = new DataTemplate(teamLoader.LoadDataTemplate);
-            Content = einstellungen.Aufbauen(CreateListIconTemplate(), CreateSettingsIconTemplate(), new DataTemplate(LoadGroupTemplate), teamTemplate, new DataTemplate(LoadDataTemplate),
+            Content = einstellungen.Aufbauen(CreateListIconTemplate(), CreateSettingsIconTemplate(), new DataTemplate(LoadGroupTemplate), teamTemplate, new DataTemplate(LoadCriteriaTemplate),
                 btGruppeHinzu_Clicked, settings, einstellungen.HinzuKnopf());
             teamLoader.parentValues = new object[] { teamTemplate, einstellungen.LVTeams, Content, this };
         }

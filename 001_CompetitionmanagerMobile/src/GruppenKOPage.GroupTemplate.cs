@@ -7,7 +7,7 @@ namespace CompetitionmanagerMobile
 {
     public partial class GruppenKOPage : ContentPage
     {
-        public DataTemplate LoadDataTemplate() =>
+        public DataTemplate CreateGroupTemplate() =>
             new DataTemplate(() =>
             {
                 Grid root = new Grid

@@ -59,7 +59,7 @@ namespace CompetitionmanagerMobile
 
             TeamTemplate teamLoader = new TeamTemplate { root = this };
             DataTemplate teamTemplate = new DataTemplate(teamLoader.LoadDataTemplate);
-            Content = einstellungen.Aufbauen(CreateListIconTemplate(), CreateSettingsIconTemplate(), LoadDataTemplate(), teamTemplate, CreateCriteriaTemplate(),
+            Content = einstellungen.Aufbauen(CreateListIconTemplate(), CreateSettingsIconTemplate(), CreateGroupTemplate(), teamTemplate, CreateCriteriaTemplate(),
                 btGruppeHinzu_Clicked, settings, einstellungen.HinzuKnopf());
             teamLoader.parentValues = new object[] { teamTemplate, einstellungen.LVTeams, Content, this };
         }

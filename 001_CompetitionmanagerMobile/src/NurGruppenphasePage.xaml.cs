@@ -44,12 +44,10 @@ namespace CompetitionmanagerMobile
             }
             Team team = (sender as SwipeItemView).BindingContext as Team;
             Label.Text = team.Teamname;
-            string nummer = tunier.Teams.IndexOf(team).ToString();
-
-            i = Int32.Parse(nummer);
+            i = tunier.Teams.IndexOf(team);
             UserDialogs.Instance.Toast(CompetitionmanagerMobile.Resources.AppResources.Teamdeleted, TimeSpan.FromSeconds(3.5));
 
-            Deleteteam(Int32.Parse(nummer));
+            Deleteteam(i);
             Getarraywithlist();
             EinstellungenZeigen();
         }
@@ -161,9 +159,8 @@ namespace CompetitionmanagerMobile
 
         void Entry_TextChanged(object sender, TextChangedEventArgs e)
         {
-            Entry LekTxt = sender as Entry;
-            string test = LekTxt.Text;
-            if (LekTxt.IsFocused && test != "" && tunier.Teams.Any(x => x != LekTxt.BindingContext && x.Teamname == test))
+            Entry entry = sender as Entry;
+            if (entry.IsFocused && entry.Text != "" && tunier.Teams.Any(x => x != entry.BindingContext && x.Teamname == entry.Text))
             {
                 DisplayAlert(AppResources.Fail, AppResources.AlertDiffrentNames, AppResources.OKText);
             }

@@ -98,7 +98,6 @@ namespace CompetitionmanagerMobile
 
         private async void btAddPlayer_Clicked(object sender, EventArgs e)
         {
-            Tunier tunier = this.tunier;
             if (tunier == null)
             {
                 return;

@@ -6,7 +6,7 @@ namespace CompetitionmanagerMobile
 {
     public partial class ZwischengruppenTurnierPage : ContentPage
     {
-        private DataTemplate CreateGroupItemTemplate()
+        private DataTemplate CreateCriteriaTemplate()
         {
             return new DataTemplate(() =>
             {

@@ -16,7 +16,7 @@ namespace CompetitionmanagerMobile
             return Application.Current.Resources[key];
         }
 
-        object LoadDataTemplate()
+        DataTemplate CreateGroupTemplate()
         {
             return new DataTemplate(() =>
             {
@@ -49,10 +49,10 @@ namespace CompetitionmanagerMobile
                 label.SetAppThemeColor(Label.TextColorProperty, (Color)FindResource("LightForeground"), (Color)FindResource("DarkForeground"));
 
 
-                var DeleteButtonrecognzier = new TapGestureRecognizer();
-                DeleteButtonrecognzier.SetBinding(AutomationIdProperty, new Binding("."));
-                DeleteButtonrecognzier.Tapped += TapGestureRecognizer_Tapped;
-                label.GestureRecognizers.Add(DeleteButtonrecognzier);
+                var tapGestureRecognizer = new TapGestureRecognizer();
+                tapGestureRecognizer.SetBinding(AutomationIdProperty, new Binding("."));
+                tapGestureRecognizer.Tapped += TapGestureRecognizer_Tapped;
+                label.GestureRecognizers.Add(tapGestureRecognizer);
 
 
                 grid.Children.Add(label);

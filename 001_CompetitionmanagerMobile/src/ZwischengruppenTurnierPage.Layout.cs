@@ -101,7 +101,7 @@ namespace CompetitionmanagerMobile
             lbTeamCount = Gruppeneinstellungen.Anzeige();
             btRemoveTeam = new Button { StyleId = "btRemoveTeam", Text = AppResources.Delete, BackgroundColor = Color.Transparent };
             btAddTeam = new Button { StyleId = "btAddTeam", Text = AppResources.ButtonTeamHinzu_Content, BackgroundColor = Color.Transparent };
-            Content = einstellungen.Aufbauen(CreateListIconTemplate(), CreateSettingsIconTemplate(), (DataTemplate)LoadDataTemplate(), TeamnameTemplate, CreateGroupItemTemplate(),
+            Content = einstellungen.Aufbauen(CreateListIconTemplate(), CreateSettingsIconTemplate(), CreateGroupTemplate(), TeamnameTemplate, CreateCriteriaTemplate(),
                 btGruppeHinzu_Clicked, settings, lbTeamCount, btRemoveTeam, btAddTeam);
             switchSpieleHauptrunde.PropertyChanged += Switch_PropertyChanged;
         }

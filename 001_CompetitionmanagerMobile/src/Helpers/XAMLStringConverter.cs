@@ -39,8 +39,7 @@ namespace CompetitionmanagerMobile
 
         public static string Convert(string s)
         {
-            var temp = new XAMLStringConverter();
-            return temp.Convert(s, null, null, null) as string;
+            return new XAMLStringConverter().Convert(s, null, null, null) as string;
         }
 
         public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)

@@ -12,14 +12,14 @@ namespace CompetitionmanagerMobile
             Device.StartTimer(TimeSpan.FromMilliseconds(500), () =>
             {
                 InitializeComponent();
-                AnimateSwpieView();
+                AnimateSwipeView();
                 return false;
             });
             Device.StartTimer(TimeSpan.FromSeconds(4), () =>
             {
                 if (finished is false)
                 {
-                    AnimateSwpieView();
+                    AnimateSwipeView();
                     return true;
                 }
 
@@ -27,7 +27,7 @@ namespace CompetitionmanagerMobile
             });
         }
 
-        public async void AnimateSwpieView()
+        public async void AnimateSwipeView()
         {
             SV.Open(OpenSwipeItem.RightItems);
             await Task.Delay(2000);

@@ -12,7 +12,7 @@ namespace CompetitionmanagerMobile
             Device.StartTimer(new TimeSpan(0, 0, 0, 0, 500), () => {
                 InitializeComponent();
 
-                AnimateSwpieView();
+                AnimateSwipeView();
 
                 return false;
             });
@@ -20,14 +20,14 @@ namespace CompetitionmanagerMobile
             Device.StartTimer(new TimeSpan(0, 0, 4), () => {
                 if (!finished)
                 {
-                    AnimateSwpieView();
+                    AnimateSwipeView();
                     return true;
                 }
                 return false;
             });
         }
 
-        public async void AnimateSwpieView()
+        public async void AnimateSwipeView()
         {
             SV.Open(OpenSwipeItem.RightItems);
             await System.Threading.Tasks.Task.Delay(2000);

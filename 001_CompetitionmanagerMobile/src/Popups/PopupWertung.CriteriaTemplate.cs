@@ -9,7 +9,7 @@ namespace CompetitionmanagerMobile
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class PopupWertung : PopupPage
     {
-        private Grid LoadDataTemplate()
+        private Grid LoadCriteriaTemplate()
         {
             var grid = new Grid();
             grid.ColumnDefinitions.Add(new ColumnDefinition());

@@ -50,7 +50,7 @@ namespace CompetitionmanagerMobile
             // The .xaml binds tunier.WertungsText; the model's member is WertungText.
             lvWertung = new StackLayout { Margin = new Thickness(10), BackgroundColor = Color.Transparent };
             lvWertung.SetBinding(BindableLayout.ItemsSourceProperty, "tunier.WertungText");
-            BindableLayout.SetItemTemplate(lvWertung, new DataTemplate(LoadDataTemplate));
+            BindableLayout.SetItemTemplate(lvWertung, new DataTemplate(LoadCriteriaTemplate));
             stack.Children.Add(lvWertung);
 
             Xamarin.Forms.Shapes.Rectangle line = new Xamarin.Forms.Shapes.Rectangle { HeightRequest = 2 };

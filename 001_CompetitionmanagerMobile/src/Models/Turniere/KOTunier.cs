@@ -95,7 +95,7 @@ namespace CompetitionmanagerMobile
                 var Spieleee = new List<GroupingHelp>();
                 foreach (var spielplan in helpS)
                 {
-                    foreach (var spiel in (List<Spiel>)((CollectionView) spielplan.Spielplan).ItemsSource)
+                    foreach (var spiel in (List<Spiel>)spielplan.Spielplan.ItemsSource)
                     {
                         Spieleee.Add(new GroupingHelp(){name = spielplan.Header, games = spiel});
                     }
