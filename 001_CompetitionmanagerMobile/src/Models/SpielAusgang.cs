@@ -1,7 +1,7 @@
 namespace CompetitionmanagerMobile
 {
     /// <summary>
-    /// Ausgang eines Spiels (die Turniere vergleichen auch mit den Zahlen 1, 2, 3).
+    /// Ausgang eines Spiels.
     /// </summary>
     public static class SpielAusgang
     {

@@ -23,16 +23,16 @@ namespace CompetitionmanagerMobile
                 {
                     switch (intWertung)
                     {
-                        case 0:
+                        case WertungsOption.Punkte:
                             WertungText.Add(CompetitionmanagerMobile.Resources.AppResources.Punkte);
                             break;
-                        case 1:
+                        case WertungsOption.Torverhältnis:
                             WertungText.Add(CompetitionmanagerMobile.Resources.AppResources.PunktTorverhältnis);
                             break;
-                        case 2:
+                        case WertungsOption.ErzielteTore:
                             WertungText.Add(CompetitionmanagerMobile.Resources.AppResources.ErzieltePunkteTore);
                             break;
-                        case 3:
+                        case WertungsOption.DirekterVergleich:
                             WertungText.Add(CompetitionmanagerMobile.Resources.AppResources.DirekterVergleich);
                             break;
                     }

@@ -94,16 +94,16 @@ namespace CompetitionmanagerMobile
                 {
                     switch (x)
                     {
-                        case 0:
+                        case WertungsOption.Punkte:
                             r.Add(AppResources.Punkte);
                             break;
-                        case 1:
+                        case WertungsOption.Torverhältnis:
                             r.Add(AppResources.PunktTorverhältnis);
                             break;
-                        case 2:
+                        case WertungsOption.ErzielteTore:
                             r.Add(AppResources.ErzieltePunkteTore);
                             break;
-                        case 3:
+                        case WertungsOption.DirekterVergleich:
                             r.Add(AppResources.DirekterVergleich);
                             break;
 
@@ -253,15 +253,15 @@ namespace CompetitionmanagerMobile
                 x.TeamGast.GespielteSpiele++;
                 switch(x.Ausgang)
                 {
-                    case 1: //Heimsieg
+                    case SpielAusgang.SiegHeim:
                         x.TeamHeim.Punkte += PunkteSieg;
                         x.TeamGast.Punkte += PunkteNiederlage;
                         break;
-                    case 2://Unentschieden
+                    case SpielAusgang.Unentschieden:
                         x.TeamHeim.Punkte += PunkteUnentschieden;
                         x.TeamGast.Punkte += PunkteUnentschieden;
                         break;
-                    case 3://Niederlage
+                    case SpielAusgang.SiegGast:
                         x.TeamGast.Punkte += PunkteSieg;
                         x.TeamHeim.Punkte += PunkteNiederlage;
                         break;

@@ -156,16 +156,16 @@ namespace CompetitionmanagerMobile
                 {
                     switch (i)
                     {
-                        case 0:
+                        case WertungsOption.Punkte:
                             s.Add(Resources.AppResources.Punkte);
                             break;
-                        case 3:
+                        case WertungsOption.DirekterVergleich:
                             s.Add(Resources.AppResources.DirekterVergleich);
                             break;
-                        case 2:
+                        case WertungsOption.ErzielteTore:
                             s.Add(Resources.AppResources.ErzieltePunkteTore);
                             break;
-                        case 1:
+                        case WertungsOption.Torverhältnis:
                             s.Add(Resources.AppResources.PunktTorverhältnis);
                             break;
                     }
@@ -250,15 +250,15 @@ namespace CompetitionmanagerMobile
                 Teams.Single(x => x.Teamname == s.TeamGast.Teamname).GespielteSpiele++;
                 switch (s.Ausgang)
                 {
-                    case 1:
+                    case SpielAusgang.SiegHeim:
                         Teams.Single(x => x.Teamname == s.TeamHeim.Teamname).Punkte += PunkteSieg;
                         Teams.Single(x => x.Teamname == s.TeamGast.Teamname).Punkte += PunkteNiederlage;
                         break;
-                    case 2:
+                    case SpielAusgang.Unentschieden:
                         Teams.Single(x => x.Teamname == s.TeamHeim.Teamname).Punkte += PunkteUnentschieden;
                         Teams.Single(x => x.Teamname == s.TeamGast.Teamname).Punkte += PunkteUnentschieden;
                         break;
-                    case 3:
+                    case SpielAusgang.SiegGast:
                         Teams.Single(x => x.Teamname == s.TeamGast.Teamname).Punkte += PunkteSieg;
                         Teams.Single(x => x.Teamname == s.TeamHeim.Teamname).Punkte += PunkteNiederlage;
                         break;
@@ -270,16 +270,16 @@ namespace CompetitionmanagerMobile
             {
                 switch (i)
                 {
-                    case 0:
+                    case WertungsOption.Punkte:
                         TunierHelper.PunkteVergleich(Teams.ToList());
                         break;
-                    case 1:
+                    case WertungsOption.Torverhältnis:
                         TunierHelper.Torverhältnisvergleich(Teams.ToList());
                         break;
-                    case 2:
+                    case WertungsOption.ErzielteTore:
                         TunierHelper.ErzielteToreVergleich(Teams.ToList());
                         break;
-                    case 3:
+                    case WertungsOption.DirekterVergleich:
                         TunierHelper.DirekterVergleich(Teams.ToList(), Spiele);
                         break;
 
@@ -328,15 +328,15 @@ namespace CompetitionmanagerMobile
                 Entscheidungsgruppe.Teams.Single(x => x.Teamname == s.TeamGast.Teamname).GespielteSpiele++;
                 switch (s.Ausgang)
                 {
-                    case 1:
+                    case SpielAusgang.SiegHeim:
                         Entscheidungsgruppe.Teams.Single(x => x.Teamname == s.TeamHeim.Teamname).Punkte += PunkteSieg;
                         Entscheidungsgruppe.Teams.Single(x => x.Teamname == s.TeamGast.Teamname).Punkte += PunkteNiederlage;
                         break;
-                    case 2:
+                    case SpielAusgang.Unentschieden:
                         Entscheidungsgruppe.Teams.Single(x => x.Teamname == s.TeamHeim.Teamname).Punkte += PunkteUnentschieden;
                         Entscheidungsgruppe.Teams.Single(x => x.Teamname == s.TeamGast.Teamname).Punkte += PunkteUnentschieden;
                         break;
-                    case 3:
+                    case SpielAusgang.SiegGast:
                         Entscheidungsgruppe.Teams.Single(x => x.Teamname == s.TeamGast.Teamname).Punkte += PunkteSieg;
                         Entscheidungsgruppe.Teams.Single(x => x.Teamname == s.TeamHeim.Teamname).Punkte += PunkteNiederlage;
                         break;
@@ -360,15 +360,15 @@ namespace CompetitionmanagerMobile
                             team2.GespielteSpiele++;
                             switch (s.Ausgang)
                             {
-                                case 1:
+                                case SpielAusgang.SiegHeim:
                                     team1.Punkte += PunkteSieg;
                                     team2.Punkte += PunkteNiederlage;
                                     break;
-                                case 2:
+                                case SpielAusgang.Unentschieden:
                                     team1.Punkte += PunkteUnentschieden;
                                     team2.Punkte += PunkteUnentschieden;
                                     break;
-                                case 3:
+                                case SpielAusgang.SiegGast:
                                     team2.Punkte += PunkteSieg;
                                     team1.Punkte += PunkteNiederlage;
                                     break;
@@ -381,16 +381,16 @@ namespace CompetitionmanagerMobile
             {
                 switch (i)
                 {
-                    case 0:
+                    case WertungsOption.Punkte:
                         TunierHelper.PunkteVergleich(Entscheidungsgruppe.Teams.ToList());
                         break;
-                    case 1:
+                    case WertungsOption.Torverhältnis:
                         TunierHelper.Torverhältnisvergleich(Entscheidungsgruppe.Teams.ToList());
                         break;
-                    case 2:
+                    case WertungsOption.ErzielteTore:
                         TunierHelper.ErzielteToreVergleich(Entscheidungsgruppe.Teams.ToList());
                         break;
-                    case 3:
+                    case WertungsOption.DirekterVergleich:
                         TunierHelper.DirekterVergleich(Entscheidungsgruppe.Teams.ToList(), Entscheidungsgruppe.Spiele);
                         break;
                 }
@@ -430,15 +430,15 @@ namespace CompetitionmanagerMobile
                     s.TeamGast.GespielteSpiele++;
                     switch (s.Ausgang)
                     {
-                        case 1:
+                        case SpielAusgang.SiegHeim:
                             s.TeamHeim.Punkte += PunkteSieg;
                             s.TeamGast.Punkte += PunkteNiederlage;
                             break;
-                        case 2:
+                        case SpielAusgang.Unentschieden:
                             s.TeamHeim.Punkte += PunkteUnentschieden;
                             s.TeamGast.Punkte += PunkteUnentschieden;
                             break;
-                        case 3:
+                        case SpielAusgang.SiegGast:
                             s.TeamGast.Punkte += PunkteSieg;
                             s.TeamHeim.Punkte += PunkteNiederlage;
                             break;
@@ -448,16 +448,16 @@ namespace CompetitionmanagerMobile
                 {
                     switch (i)
                     {
-                        case 0:
+                        case WertungsOption.Punkte:
                             TunierHelper.PunkteVergleich(g.Teams.ToList());
                             break;
-                        case 1:
+                        case WertungsOption.Torverhältnis:
                             TunierHelper.Torverhältnisvergleich(g.Teams.ToList());
                             break;
-                        case 2:
+                        case WertungsOption.ErzielteTore:
                             TunierHelper.ErzielteToreVergleich(g.Teams.ToList());
                             break;
-                        case 3:
+                        case WertungsOption.DirekterVergleich:
                             TunierHelper.DirekterVergleich(g.Teams.ToList(), g.Spiele);
                             break;
                     }

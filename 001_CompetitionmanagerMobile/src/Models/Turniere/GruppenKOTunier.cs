@@ -136,10 +136,10 @@ namespace CompetitionmanagerMobile
                 {
                     switch (x)
                     {
-                        case 0: liste.Add(AppResources.Punkte); break;
-                        case 1: liste.Add(AppResources.PunktTorverhältnis); break;
-                        case 2: liste.Add(AppResources.ErzieltePunkteTore); break;
-                        case 3: liste.Add(AppResources.DirekterVergleich); break;
+                        case WertungsOption.Punkte: liste.Add(AppResources.Punkte); break;
+                        case WertungsOption.Torverhältnis: liste.Add(AppResources.PunktTorverhältnis); break;
+                        case WertungsOption.ErzielteTore: liste.Add(AppResources.ErzieltePunkteTore); break;
+                        case WertungsOption.DirekterVergleich: liste.Add(AppResources.DirekterVergleich); break;
                     }
                 }
                 return liste;
