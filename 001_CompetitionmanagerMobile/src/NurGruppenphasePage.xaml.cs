@@ -29,8 +29,8 @@ namespace CompetitionmanagerMobile
             base.OnAppearing();
             Getarraywithlist();
             EinstellungenZeigen();
-            ListTeamview.ScrollTo(tunier.Teams.ElementAtOrDefault(i), ScrollToPosition.MakeVisible, false);
-            i = 0;
+            ListTeamview.ScrollTo(tunier.Teams.ElementAtOrDefault(gelöschteZeile), ScrollToPosition.MakeVisible, false);
+            gelöschteZeile = 0;
 
         }
 
@@ -44,10 +44,10 @@ namespace CompetitionmanagerMobile
             }
             Team team = (sender as SwipeItemView).BindingContext as Team;
             Label.Text = team.Teamname;
-            i = tunier.Teams.IndexOf(team);
+            gelöschteZeile = tunier.Teams.IndexOf(team);
             UserDialogs.Instance.Toast(CompetitionmanagerMobile.Resources.AppResources.Teamdeleted, TimeSpan.FromSeconds(3.5));
 
-            Deleteteam(i);
+            Deleteteam(gelöschteZeile);
             Getarraywithlist();
             EinstellungenZeigen();
         }
@@ -175,7 +175,7 @@ namespace CompetitionmanagerMobile
         const int MindestTeams = 3;
         AlleGegenAlleTunier tunier;
         // The row of the team deleted last (ListTeamview scrolls there when the page shows again).
-        int i;
+        int gelöschteZeile;
 
         // One after the other (PopupInfo closes every open popup), each made only while it is to be shown (its timers start in its constructor).
         void InfosZeigen()
