@@ -46,24 +46,24 @@ namespace CompetitionmanagerMobile
                     spielPlan = eingabe;
                 }               
                 
-                List<GroupingHelp> spielTest = new List<GroupingHelp>();
+                List<GroupingHelp> alleSpiele = new List<GroupingHelp>();
                 foreach (MehrereSpielpläne x in spielPlan)
                 {
                     foreach (Spiel s in (x.Spielplan.ItemsSource as List<Spiel>))
                     {
-                        spielTest.Add(new GroupingHelp { name = x.Header, games = s});
+                        alleSpiele.Add(new GroupingHelp { name = x.Header, games = s});
                     }
                 }
                
-                var result = spielTest.GroupBy(c => c.name, c => c.games);                
+                var categorizedItems = alleSpiele.GroupBy(c => c.name, c => c.games);                
 
-                CollectionView cw = new CollectionView { ItemsSource = result };                
-                cw.IsGrouped = true;
+                CollectionView collection = new CollectionView { ItemsSource = categorizedItems };                
+                collection.IsGrouped = true;
 
 
                 List<MehrereSpielpläne> help = new List<MehrereSpielpläne>();
                 help.Add(new MehrereSpielpläne(new CollectionView { ItemsSource = Spiele }, AppResources.Spielplan));
-                help.Add(new MehrereSpielpläne(cw, AppResources.AlleSpiele));
+                help.Add(new MehrereSpielpläne(collection, AppResources.AlleSpiele));
                 spielPlan.Where(x => true).ToList().ForEach(x => help.Add(x));
                 return help;
             }

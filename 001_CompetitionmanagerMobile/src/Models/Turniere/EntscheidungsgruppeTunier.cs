@@ -644,28 +644,28 @@ namespace CompetitionmanagerMobile
                     all.Add(new MehrereSpielpläne(new CollectionView { ItemsSource = g.Spiele }, g.Gruppenname) { Gruppe = true });
                 }
                 all.Add(new MehrereSpielpläne(new CollectionView { ItemsSource = Entscheidungsgruppe.Spiele }, Resources.AppResources.Entscheidungsgruppe));
-                List<GroupingHelp> g2 = new List<GroupingHelp>();
+                List<GroupingHelp> alleSpiele = new List<GroupingHelp>();
                 foreach (MehrereSpielpläne n in all)
                 {
                     foreach (Spiel s in n.Spielplan.ItemsSource as List<Spiel>)
                     {
-                        g2.Add(new GroupingHelp
+                        alleSpiele.Add(new GroupingHelp
                         {
                             name = n.Header,
                             games = s
                         });
                     }
                 }
-                var b = g2.GroupBy(c => c.name, c => c.games);
-                CollectionView help1 = new CollectionView
+                var categorizedItems = alleSpiele.GroupBy(c => c.name, c => c.games);
+                CollectionView collection = new CollectionView
                 {
-                    ItemsSource = b,
+                    ItemsSource = categorizedItems,
                     IsGrouped = true
                 };
                 List<MehrereSpielpläne> help = new List<MehrereSpielpläne>();
 
                 help.Add(new MehrereSpielpläne(new CollectionView { ItemsSource = Spielplan }, Resources.AppResources.Spielplan) { Gruppe = true, Bezeichnung = false });
-                help.Add(new MehrereSpielpläne(help1, Resources.AppResources.AlleSpiele));
+                help.Add(new MehrereSpielpläne(collection, Resources.AppResources.AlleSpiele));
                 all.Where(x => true).ToList().ForEach(x => { help.Add(x); });
                 return help;
             }

@@ -90,12 +90,12 @@ namespace CompetitionmanagerMobile
             }
             set
             {
-                List<int> pwer = value.ToList();
-                pwer.Remove(0);
+                List<int> puffer = value.ToList();
+                puffer.Remove(0);
                 pWertung[0] = 0;
-                pWertung[1] = pwer[0];
-                pWertung[2] = pwer[1];
-                pWertung[3] = pwer[2];
+                pWertung[1] = puffer[0];
+                pWertung[2] = puffer[1];
+                pWertung[3] = puffer[2];
             }
         }
         [JsonIgnore]
@@ -845,22 +845,22 @@ namespace CompetitionmanagerMobile
                 if (Finale4.Count > 0) msp.Add(new MehrereSpielpläne(new CollectionView() { ItemsSource = Finale4.ToList() }, AppResources.R4Finale));
                 if (Finale2.Count > 0) msp.Add(new MehrereSpielpläne(new CollectionView() { ItemsSource = Finale2.ToList() }, AppResources.R2Finale));
                 msp.Add(new MehrereSpielpläne(new CollectionView() { ItemsSource = Finale.ToList() }, AppResources.Finale));
-                List<GroupingHelp> ALLecount = new List<GroupingHelp>();
+                List<GroupingHelp> alleSpiele = new List<GroupingHelp>();
                 foreach (MehrereSpielpläne m in msp)
                 {
                     foreach (Spiel S in (m.Spielplan.ItemsSource as List<Spiel>))
                     {
-                        ALLecount.Add(new GroupingHelp() {name = m.Header, games = S });
+                        alleSpiele.Add(new GroupingHelp() {name = m.Header, games = S });
                     }
                 }
-                var query = from c in ALLecount
+                var categorizedItems = from c in alleSpiele
                             group c.games by c.name;
-                var xxx = new CollectionView() { ItemsSource = query, IsGrouped = true };
+                var collection = new CollectionView() { ItemsSource = categorizedItems, IsGrouped = true };
 
 
                 List<MehrereSpielpläne> help = new List<MehrereSpielpläne>();
                 help.Add(new MehrereSpielpläne(new CollectionView() { ItemsSource = Spielplan }, AppResources.Spielplan) { Gruppe = true, Bezeichnung = false });
-                help.Add(new MehrereSpielpläne(xxx, AppResources.AlleSpiele));
+                help.Add(new MehrereSpielpläne(collection, AppResources.AlleSpiele));
                 msp.Where(x => true).ToList().ForEach(x => help.Add(x));
                 return help;
             }    

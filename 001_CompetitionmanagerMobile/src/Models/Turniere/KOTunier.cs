@@ -92,19 +92,19 @@ namespace CompetitionmanagerMobile
                     IsGrouped = false,
                 },
                 AppResources.Finale));
-                var Spieleee = new List<GroupingHelp>();
+                var alleSpiele = new List<GroupingHelp>();
                 foreach (var spielplan in helpS)
                 {
                     foreach (var spiel in (List<Spiel>)spielplan.Spielplan.ItemsSource)
                     {
-                        Spieleee.Add(new GroupingHelp(){name = spielplan.Header, games = spiel});
+                        alleSpiele.Add(new GroupingHelp(){name = spielplan.Header, games = spiel});
                     }
                 }
-                var helpppss = from c in Spieleee
+                var categorizedItems = from c in alleSpiele
                     group c.games by c.name;
-                var helpp = new CollectionView()
+                var collection = new CollectionView()
                 {
-                    ItemsSource = helpppss,
+                    ItemsSource = categorizedItems,
                     IsGrouped = true,
                 };
                 
@@ -118,7 +118,7 @@ namespace CompetitionmanagerMobile
                     ItemsSource = Spiele,
                     IsGrouped = false,
                 },AppResources.Spielplan));
-                spielpläne.Add(new MehrereSpielpläne(helpp, AppResources.AlleSpiele));
+                spielpläne.Add(new MehrereSpielpläne(collection, AppResources.AlleSpiele));
                 helpS.Where(x=> true).Select(x => x).ToList().ForEach(x => spielpläne.Add(x));
                 return spielpläne;
             }

@@ -1299,12 +1299,12 @@ namespace CompetitionmanagerMobile
 
                 //Alle Spiele MehrereSpielpläne erzeugen
 
-                List<GroupingHelp> help = new List<GroupingHelp>();
+                List<GroupingHelp> alleSpiele = new List<GroupingHelp>();
                 foreach (MehrereSpielpläne mehrerspielpläne in Help)
                 {
                     foreach (Spiel sp in mehrerspielpläne.Spielplan.ItemsSource as List<Spiel>)
                     {
-                        help.Add(new GroupingHelp
+                        alleSpiele.Add(new GroupingHelp
                         {
                             name = mehrerspielpläne.Header,
                             games = sp,
@@ -1313,7 +1313,7 @@ namespace CompetitionmanagerMobile
                     }
                 }
 
-                var categorizedItems = from c in help
+                var categorizedItems = from c in alleSpiele
                                        group c.games by c.name;
                 CollectionView collection = new CollectionView() { ItemsSource = categorizedItems, IsGrouped = true };
 
