@@ -39,7 +39,7 @@ namespace CompetitionmanagerMobile {
                     HorizontalOptions = LayoutOptions.Fill,
                     BackgroundColor = Color.Red
                 };
-                deleteItem.Invoked += new EventHandler<EventArgs>(root.btDelete_Clicked);
+                deleteItem.Invoked += root.btDelete_Clicked;
                 deleteItem.SetBinding(Element.AutomationIdProperty, new Binding("."));
 
                 var deleteButton = new Button {
@@ -70,8 +70,8 @@ namespace CompetitionmanagerMobile {
                 };
                 teamNameEntry.SetValue(global::Xamarin.CommunityToolkit.Effects.CornerRadiusEffect.CornerRadiusProperty, new CornerRadius(10));
                 teamNameEntry.SetOnAppTheme(Entry.TextColorProperty, FindResource("LightForeground"), FindResource("DarkForeground"));
-                teamNameEntry.Unfocused += new EventHandler<FocusEventArgs>(root.Entry_Unfocused);
-                teamNameEntry.TextChanged += new EventHandler<TextChangedEventArgs>(root.Entry_TextChanged);
+                teamNameEntry.Unfocused += root.Entry_Unfocused;
+                teamNameEntry.TextChanged += root.Entry_TextChanged;
                 teamNameEntry.Placeholder = global::CompetitionmanagerMobile.Resources.AppResources.TBTeamName_PlaceholderText;
                 teamNameEntry.VerticalOptions = LayoutOptions.Fill;
                 teamNameEntry.HorizontalOptions = LayoutOptions.Fill;

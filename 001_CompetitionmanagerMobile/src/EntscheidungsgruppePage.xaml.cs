@@ -28,7 +28,7 @@ namespace CompetitionmanagerMobile
         {
             var grid = new Grid
             {
-                RowDefinitions = (RowDefinitionCollection)new RowDefinitionCollectionTypeConverter().ConvertFromInvariantString("auto,*"),
+                RowDefinitions = { new RowDefinition { Height = GridLength.Auto }, new RowDefinition { Height = GridLength.Star } },
                 VerticalOptions = LayoutOptions.Start
             };
             grid.ColumnDefinitions.Add(new ColumnDefinition { Width = GridLength.Auto });

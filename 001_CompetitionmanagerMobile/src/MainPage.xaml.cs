@@ -247,7 +247,7 @@ namespace CompetitionmanagerMobile
         }
 
 
-        private void Promt_OnTextChanged(PromptTextChangedArgs e)
+        private void Prompt_OnTextChanged(PromptTextChangedArgs e)
         {
             e.Value = Regex.Replace(e.Value, @"[^a-zßA-Z0-9-.,äüö\s]", "");
 
@@ -363,9 +363,9 @@ namespace CompetitionmanagerMobile
                 p1.CancelText = AppResources.Cancel;
                 p1.OkText = AppResources.CDTurnierDazu_PrimaryButtonText;
                 p1.Placeholder = AppResources.TournamentName_PlaceholderText;
-                p1.OnTextChanged = PromptTextChangedArgs =>
+                p1.OnTextChanged = args =>
                 {
-                Promt_OnTextChanged(PromptTextChangedArgs);
+                Prompt_OnTextChanged(args);
             };
 
 

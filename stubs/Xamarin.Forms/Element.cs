@@ -331,16 +331,6 @@ namespace Xamarin.Forms
     {
     }
 
-    public class RowDefinitionCollectionTypeConverter
-    {
-        public object ConvertFromInvariantString(string value)
-        {
-            var rows = new RowDefinitionCollection();
-            rows.AddRange(value.Split(',').Select(x => new RowDefinition { Height = GridLength.Parse(x) }));
-            return rows;
-        }
-    }
-
     public class Grid : Layout<View>
     {
         public static readonly BindableProperty RowProperty = BindableProperty.CreateAttached("Row", typeof(int), typeof(Grid), 0);
